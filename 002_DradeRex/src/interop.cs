@@ -772,12 +772,12 @@ namespace DradeRex
         }
 
         /// <summary>
-        /// Runs the class's Finalize cleanup directly, then tells the garbage collector not to run
-        /// the finalizer again for this instance.
+        /// Unadvises every helper and releases the connection point now; the class has no finalizer,
+        /// as under Mono one may run after the connection point's wrapper was finalized and abort.
         /// </summary>
         public void Dispose()
         {
-            this.Finalize();
+            this.Cleanup();
             System.GC.SuppressFinalize(this);
         }
     }
@@ -792,7 +792,7 @@ namespace DradeRex
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces("DradeRex._IAASpeechCtrlEvents\0\0")]
     [ComImport]
-    public class AASpeechCtrlClass : IAASpeechCtrl, AASpeechCtrl, _IAASpeechCtrlEvents_Event
+    public partial class AASpeechCtrlClass : IAASpeechCtrl, AASpeechCtrl, _IAASpeechCtrlEvents_Event
     {
         /// <summary>
         /// Passes the mode, port and address to the engine; the address string is marshalled as a

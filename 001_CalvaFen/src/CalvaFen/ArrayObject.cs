@@ -61,10 +61,11 @@ namespace CalvaFen
 
 				curChar = (char)read;
 				// handle empty spaces
-				if (curChar != ' ')
+				if (char.IsWhiteSpace(curChar))
 				{
-					stream.Seek(-1, SeekOrigin.Current);
+					continue;
 				}
+				stream.Seek(-1, SeekOrigin.Current);
 
 				objs.Add(PDFObject.ParseNextObject(stream));
 			}

@@ -301,7 +301,7 @@ namespace CalvaFen
 				decryptedBytes.AddRange(buffer.Take(read));
 			}
 
-			Bytes = decryptedBytes.ToArray();
+			Bytes = EscapeByteString(decryptedBytes.ToArray());
 			Value = Encoding.GetEncoding(1252).GetString(Bytes);
 		}
 
@@ -330,7 +330,7 @@ namespace CalvaFen
 			aes.KeySize = 128;
             aes.BlockSize = 128;
 
-			MemoryStream ms = new MemoryStream(Bytes);
+			MemoryStream ms = new MemoryStream(UnEscapeByteString(Bytes));
 			CryptoStream cs = new CryptoStream(ms, aes.CreateEncryptor(objKey, iv), CryptoStreamMode.Read);
 			List<byte> encryptedBytes = new List<byte>();
 

@@ -97,7 +97,7 @@ namespace CalvaFen
 
 	internal class StreamObject : PDFObject
 	{
-		public byte[] Data { get; private set; }
+		public byte[] Data { get; set; }
 
 		#region Static members
 
@@ -440,7 +440,6 @@ namespace CalvaFen
 
 				stream.Write(Encoding.GetEncoding(1252).GetBytes(str), 0, str.Length);
 			}
-			stream.Write(Encoding.GetEncoding(1252).GetBytes(str), 0, str.Length);
 
 		}
 

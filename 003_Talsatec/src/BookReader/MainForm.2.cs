@@ -12,7 +12,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using AcaSpeak;
+using AcaSpeakNet;
 using AxPDFXCviewAxLib;
 using System.Text;
 using Microsoft.Win32;

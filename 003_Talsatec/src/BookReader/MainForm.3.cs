@@ -25,14 +25,11 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using AxPDFXCviewAxLib;
-using AcaSpeak;
+using AcaSpeakNet;
 using PDFXCviewAxLib;
 using Talsatec.BookReader.Properties;
-using TalsatecSpeak;
 using Talsatec.TalsatecRead.Hooks;
 using CalvaFen;
-using CalvaFen.Annotations;
-using Intercon.Speech;
 using Newtonsoft.Json.Linq;
 
 namespace Talsatec.BookReader
@@ -84,7 +81,7 @@ namespace Talsatec.BookReader
                                     // NotSpeaking path the return also skips the echo block below.
                                     if (!mLoading && ((ModifierKeys & Keys.Control) == Keys.Control))
                                     {
-                                        if (mState.SpeechState == TTSState.NotSpeaking)
+                                        if (mState.SpeechState == TTSState.Playing)
                                         {
                                             // Skip is set on every message of the key, not only on
                                             // 257, so the viewer never sees any part of Ctrl+Enter
@@ -113,7 +110,7 @@ namespace Talsatec.BookReader
                                 case VirtualKey.F14:
                                     if (!mLoading)
                                     {
-                                        if (mState.SpeechState == TTSState.NotSpeaking)
+                                        if (mState.SpeechState == TTSState.Playing)
                                         {
                                             mPdfView.SetProperty("Notifications.Keyboard.Skip", "true");
                                             return;
@@ -125,7 +122,7 @@ namespace Talsatec.BookReader
                                 case VirtualKey.F13:
                                     // CreateAnnotationsXMLFile runs on every F13 notification,
                                     // whatever the msg value or speech state.
-                                    if (mState.SpeechState == TTSState.NotSpeaking)
+                                    if (mState.SpeechState == TTSState.Playing)
                                         DoStop();
                                     CreateAnnotationsXMLFile();
                                     break;
@@ -208,7 +205,7 @@ namespace Talsatec.BookReader
                                 case VirtualKey.NUMPAD5: //Ctrl + Num5
                                     if ((ModifierKeys & Keys.Control) == Keys.Control && (int) msg == 257)
                                     {
-                                        if (mState.SpeechState == TTSState.NotSpeaking)
+                                        if (mState.SpeechState == TTSState.Playing)
                                         {
                                             DoStop();
                                         }
@@ -222,7 +219,7 @@ namespace Talsatec.BookReader
                                 case VirtualKey.CLEAR: //Ctrl + Clear (Num5)
                                     if ((ModifierKeys & Keys.Control) == Keys.Control && (int)msg == 257)
                                     {
-                                        if (mState.SpeechState == TTSState.NotSpeaking)
+                                        if (mState.SpeechState == TTSState.Playing)
                                         {
                                             DoStop();
                                         }
@@ -420,7 +417,7 @@ namespace Talsatec.BookReader
                         // the event returns at once.
                         if ((int) what == 514 && !mLoading)
                         {
-                            if (mState.SpeechState == TTSState.NotSpeaking)
+                            if (mState.SpeechState == TTSState.Playing)
                             {
                                 DoStop();
                             }

@@ -4,7 +4,6 @@ using CalvaFen;
 using CalvaFen;
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using Pop;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -814,7 +813,7 @@ namespace Talsatec.BookReader
             }
             else if (msg.Msg == WM_CLAROBOOK_PLAY)
             {
-                if (mState.SpeechState == SpeechState.Paused)
+                if (mState.SpeechState == TTSState.Stopped)
                 {
                     msg.Result = new IntPtr(1);
                     PostMessage(this.Handle, WM_CLAROBOOK_PLAY_EX, System.IntPtr.Zero, System.IntPtr.Zero);
@@ -822,7 +821,7 @@ namespace Talsatec.BookReader
             }
             else if (msg.Msg == WM_CLAROBOOK_STOP)
             {
-                if (mState.SpeechState != SpeechState.Paused)
+                if (mState.SpeechState != TTSState.Stopped)
                 {
                     msg.Result = new IntPtr(1);
                     PostMessage(this.Handle, WM_CLAROBOOK_STOP_EX, System.IntPtr.Zero, System.IntPtr.Zero);

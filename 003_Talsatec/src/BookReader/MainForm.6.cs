@@ -20,7 +20,6 @@ using System.Windows;
 using System.Speech.Synthesis;
 using System.Speech.AudioFormat;
 using SpeechLib;
-using acapelas;
 
 using CalvaFen;
 using PDFXCviewAxLib;
@@ -216,7 +215,7 @@ namespace Talsatec.BookReader
             DoStop();
             mState.SpeechState = TTSState.Playing;
             mState.ReadingStart = ReadFrom.ContinueReading;
-            timer.IsEnabled = true;
+            tmrNextSpeak.Enabled = true;
         }
 
         /// <summary>
@@ -241,7 +240,7 @@ namespace Talsatec.BookReader
             }
             mState.SpeechState = TTSState.Playing;
             mState.ReadingStart = ReadFrom.ContinueReading;
-            timer.IsEnabled = true;
+            tmrNextSpeak.Enabled = true;
         }
 
         /// <summary>

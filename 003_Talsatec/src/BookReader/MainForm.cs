@@ -20,14 +20,151 @@ using AcaSpeakNet;
 using AxPDFXCviewAxLib;
 using Talsatec.BookReader.Properties;
 using Talsatec.Internationalisation;
-using Talsatec.Utility;
-using Ini.IniFile;
+using Ini;
 using Microsoft.Win32;
 
 namespace Talsatec.BookReader
 {
 	public partial class MainForm : Form
 	{
+		private const int AnnotationTypeNote = 1;
+		private const int AnnotationTypeTextBox = 2;
+		private const int AnnotationTypeHighlight = 3;
+		private const int VOLUME_INCREMENT = 10;
+		private const string ZoomString = "Documents[#{0}].Pages.Zoom";
+		private const string ZoomModeString = "Documents[#{0}].Pages.ZoomMode";
+		private const string BOOKMARKS_PANEL = "Bookmarks";
+		private const string THUMBNAILS_PANEL = "Thumbnails";
+		private const string SEARCH_PANEL = "Search";
+		private const string PAN_AND_ZOOM = "PanAndZoom";
+		private const string ZOOM_BAR = "Zoom";
+		private const string FIND_BAR = "Find";
+		private const string ROTATE_VIEW = "RotateView";
+		private const string APP_ID = "BookReader";
+		private const int CommandExportToImage = 101;
+		private const int CommandUndo = 102;
+		private const int CommandRedo = 103;
+		private const int CommandSelectAll = 104;
+		private const int CommandCopy = 105;
+		private const int CommandExportAnnots = 106;
+		private const int CommandImportAnnots = 107;
+
+		// Window messages shared with the companion reader, registered by RegisterMessages.
+		private static uint WM_CLAROBOOK, WM_CLAROBOOK_EX, WM_CLAROBOOK_PLAY, WM_CLAROBOOK_PLAY_EX, WM_CLAROBOOK_STOP, WM_CLAROBOOK_STOP_EX, WM_CLAROBOOK_INPLAY;
+
+		[System.Runtime.InteropServices.DllImport("user32.dll")]
+		private static extern uint RegisterWindowMessage(string lpString);
+
+		[System.Runtime.InteropServices.DllImport("user32.dll")]
+		private static extern bool PostMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
+
+		private delegate void CallUpdateUIInvoke();
+		private delegate void HideFormProgress();
+		private delegate void UpdateFormProgress(int progress);
+		private delegate void UpdateFormTitle(string title);
+		private delegate void ShowErrorMessage(string errorMessage);
+
+		internal static I18N mI18N;
+		private string mLanguageCode;
+		private SpeechSettingsDialog speechSettingsForm;
+		private ErrorLogger mErrorLogger = new ErrorLogger();
+		private Voice[] acaSpeakVoiceList;
+		private Voice acapelaVoice;
+		private AcaSpeak mAcaSpeakEngine;
+		private SpeechLib.SpVoice mVoice;
+		private SpeechLib.ISpeechObjectTokens mInstalledVoices;
+		private int mVoiceType;
+		private string mLastVoice;
+		private int mLastRate;
+		private bool mTalsatecReadChecked;
+		private ArrayList mWordsStartingWithCapitals;
+		private int mDocId;
+		private ProgramState mState;
+		private Progress frmProgress;
+		private Progress frmExport;
+		private bool mHasFile;
+		private int mPageCount;
+		private bool mProtected;
+		private bool mHavePermission;
+		private string mFileToLoad;
+		private int mSentenceIndex;
+		private int mSentenceCount;
+		private int mZoomMode;
+		private System.Collections.Generic.List<TrackerHighlightAnnotation> highlightAnnotations = new System.Collections.Generic.List<TrackerHighlightAnnotation>();
+		private int speakingSource;
+		private bool echoContentAvailable;
+		private string echoContent;
+		private System.Collections.Generic.Dictionary<string, PDFInstanceInfo> documentHashNameDictionary = new System.Collections.Generic.Dictionary<string, PDFInstanceInfo>();
+		private bool mLoading;
+		private bool mTabbed;
+		private bool mInit;
+		private bool mBlock;
+		private bool mGoToPageTxtFocus;
+		private bool mLoadedFile;
+		private bool mInitProgress;
+		private int mFuncComplete;
+		private string mDraggedDocument;
+		private string mSettingsPath = Path.Combine(Application.UserAppDataPath, "Viewer.settings");
+		private CalvaFen.PDFType pdfType;
+		private Book currentBook;
+		private byte[] mPassword = new byte[32];
+		private byte[] mUserPassword;
+		private string mFilePath;
+		private string mFilePath2;
+		private System.Collections.Generic.List<string> mTempPDFFiles = new System.Collections.Generic.List<string>();
+		private string mAnnotationsDirectory = Application.UserAppDataPath;
+		private HideFormProgress hideFormProgress;
+		private UpdateFormProgress updateFormProgress;
+		private UpdateFormTitle updateFormTitle;
+		private ShowErrorMessage showErrorMessage;
+
+		/// <summary>
+		/// Builds the window and the engines, localises it, restores the last settings and, when a
+		/// file is given, opens it on the first tick of tmrLoadInitFile.
+		/// </summary>
+		public MainForm(string fileToOpen)
+		{
+			InitializeComponent();
+			this.tmrLoadInitFile.Tick += this.tmrLoadInitFile_Tick;
+			this.mState.SpeechState = MainForm.TTSState.Stopped;
+			this.mVoice = new SpeechLib.SpVoiceClass();
+			this.mVoice.EndStream += this.mVoice_EndStream;
+			this.mVoice.Word += this.mVoice_Word;
+			this.mInstalledVoices = this.mVoice.GetVoices("", "");
+			try
+			{
+				this.mAcaSpeakEngine = AcaSpeak.GetRef(Path.Combine(Application.StartupPath, "voices"), "");
+				this.mAcaSpeakEngine.EndStream += this.mAcaSpeakEngine_EndStream;
+				this.acaSpeakVoiceList = this.mAcaSpeakEngine.Voices;
+			}
+			catch (Exception ex)
+			{
+				this.mAcaSpeakEngine = null;
+				ErrorLogger.LogError(false, ex);
+			}
+			Ini.IniFile.ProgramIni = new Ini.IniFile(Path.Combine(Application.StartupPath, "TalsatecRead.ini"));
+			this.frmProgress = new Progress(this);
+			this.frmExport = new Progress(this);
+			this.SetupSpeechSettingsForm();
+			this.mLanguageCode = System.Globalization.CultureInfo.CurrentUICulture.Name.ToLower();
+			this.DoI18N();
+			this.LoadCapitalsList();
+			this.RegisterMessages();
+			this.LoadUserSettings();
+			this.SetLastSpeechSettings();
+			this.mFileToLoad = fileToOpen;
+			this.tmrLoadInitFile.Enabled = !String.IsNullOrEmpty(fileToOpen);
+		}
+
+		/// <summary>
+		/// One-shot: applies the last voice, rate and TalsatecRead choice once the window is up.
+		/// </summary>
+		private void tmrInitVoice_Tick(object sender, EventArgs e)
+		{
+			this.tmrInitVoice.Enabled = false;
+			this.SetVoiceSettings(this.mLastVoice, this.mLastRate, this.mTalsatecReadChecked);
+		}
+
 		/// <summary>
 		/// Builds the settings dialog with the Acapela voice list when one was loaded, or with null
 		/// otherwise. The same four handlers are wired in both branches, so changes made in the
@@ -282,7 +419,7 @@ namespace Talsatec.BookReader
 		}
 
 		/// <summary>
-		/// The next sentence is not started here. While Playing, the timer is armed and timer_Tick
+		/// The next sentence is not started here. While Playing, the timer is armed and tmrNextSpeak_Tick
 		/// starts it. The viewer selection is then cleared, and Invoke runs UpdateUI synchronously
 		/// on the UI thread, because engine events may arrive on another thread.
 		/// </summary>
@@ -290,7 +427,7 @@ namespace Talsatec.BookReader
 		{
 			if (this.mState.SpeechState == MainForm.TTSState.Playing)
 			{
-				this.timer.IsEnabled = true;
+				this.tmrNextSpeak.Enabled = true;
 			}
 			object obj = null;
 			object obj2 = null;
@@ -327,7 +464,7 @@ namespace Talsatec.BookReader
 		{
 			// Disarming first makes each end of stream produce at most one HighlightAndSpeak. A
 			// Stop that arrives in between leaves the state Stopped, so nothing more is spoken.
-			this.timer.IsEnabled = false;
+			this.tmrNextSpeak.Enabled = false;
 			if (this.mState.SpeechState == MainForm.TTSState.Playing)
 			{
 				this.HighlightAndSpeak();
@@ -823,7 +960,7 @@ namespace Talsatec.BookReader
 			int num = -1;
 			if (!flag)
 			{
-				if (this.mState.ReadingStart == MainForm.ReadFrom.Start)
+				if (this.mState.ReadingStart == MainForm.ReadFrom.Unintialised)
 				{
 					flag = true;
 				}

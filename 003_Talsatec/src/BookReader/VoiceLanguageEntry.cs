@@ -12,10 +12,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Globalization;
-using Talsatec.CalvaFen;
-using Talsatec.CalvaFen.AnnotationCore.TextAnnotations;
-using DataTools;
-using Interop.SpeechLib;
 namespace Talsatec.BookReader
 {
     public class VoiceLanguageEntry
@@ -216,27 +212,27 @@ namespace Talsatec.BookReader
         {
             if (language.ToLower().Equals("british"))
             {
-                return LocaleID.EnglishUnitedKingdom;
+                return LocaleID.English_UK;
             }
             else if (language.ToLower().Equals("usenglish"))
             {
-                return LocaleID.EnglishUnitedStates;
+                return LocaleID.English_US;
             }
             else if (language.ToLower().Equals("dutch"))
             {
-                return LocaleID.DutchNetherlands;
+                return LocaleID.Nederland_Dutch_NL;
             }
             else if (language.ToLower().Equals("swedish"))
             {
-                return LocaleID.SwedishSweden;
+                return LocaleID.Sweden_Swedish_SV;
             }
             else if (language.ToLower().Equals("french"))
             {
-                return LocaleID.FrenchFrance;
+                return LocaleID.France_French_FR;
             }
             else if (language.ToLower().Equals("german"))
             {
-                return LocaleID.GermanGermany;
+                return LocaleID.Deutschland_German_DE;
             }
             return LocaleID.NotPermitted;
         }

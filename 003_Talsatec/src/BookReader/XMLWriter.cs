@@ -5,8 +5,6 @@
  */
 using System;
 using System.Collections.Generic;
-using Talsatec.CalvaFen;
-using Talsatec.CalvaFen.AnnotationCore.TextAnnotations;
 using System.Xml;
 namespace Talsatec.BookReader
 {

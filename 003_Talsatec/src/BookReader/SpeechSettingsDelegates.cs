@@ -1,0 +1,10 @@
+/*
+ * Signatures of the events SpeechSettingsDialog raises towards the main window.
+ */
+namespace Talsatec.BookReader
+{
+    public delegate void SetTalsatecReadSettingsEventHandler();
+    public delegate void SetVoicSettingseRateEventHandler(int rate);
+    public delegate void SetVoiceSettingsEventHandler(int rate, string voiceName, bool useTalsatecRead);
+    public delegate void SetSecondaryLanguagesEventHandler(bool enabled);
+}

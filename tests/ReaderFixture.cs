@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using AxPDFXCviewAxLib;
+using Talsatec.BookReader;
+using UglyToad.PdfPig.Writer;
+using UglyToad.PdfPig.Fonts.Standard14Fonts;
+using UglyToad.PdfPig.Core;
+
+namespace Tests
+{
+    /// <summary>
+    /// Creates the main window as Program.Main does behind its trial check, and reaches its
+    /// controls and handlers by name.
+    /// </summary>
+    static class Reader
+    {
+        public static string MakePdf(string name, params string[][] pages)
+        {
+            PdfDocumentBuilder builder = new PdfDocumentBuilder();
+            PdfDocumentBuilder.AddedFont font = builder.AddStandard14Font(Standard14Font.Helvetica);
+            foreach (string[] lines in pages)
+            {
+                PdfPageBuilder page = builder.AddPage(595, 842);
+                for (int i = 0; i < lines.Length; i++)
+                {
+                    page.AddText(lines[i], 12, new PdfPoint(50, 780 - i * 20), font);
+                }
+            }
+            string path = Path.Combine(Path.GetTempPath(), name);
+            File.WriteAllBytes(path, builder.Build());
+            return path;
+        }
+
+        public static MainForm Open(string path)
+        {
+            MainForm form = new MainForm(path);
+            form.Show();
+            Pump(1000);
+            return form;
+        }
+
+        public static void Pump(int milliseconds)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
+        public static T Get<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Static).GetValue(target);
+        }
+
+        public static object Call(object target, string name, params object[] args)
+        {
+            return target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+        }
+
+        public static object Property(MainForm form, string name)
+        {
+            object value;
+            Get<AxCoPDFXCview>(form, "mPdfView").GetProperty(name, out value);
+            return value;
+        }
+    }
+}
