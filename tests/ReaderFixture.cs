@@ -16,6 +16,17 @@ namespace Tests
     /// </summary>
     static class Reader
     {
+        /// <summary>
+        /// UI thread exceptions as Program.Main's handler receives them.
+        /// </summary>
+        public static readonly System.Collections.Generic.List<Exception> Errors = new System.Collections.Generic.List<Exception>();
+
+        static Reader()
+        {
+            Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
+            Application.ThreadException += (sender, e) => Errors.Add(e.Exception);
+        }
+
         public static string MakePdf(string name, params string[][] pages)
         {
             PdfDocumentBuilder builder = new PdfDocumentBuilder();
@@ -46,7 +57,15 @@ namespace Tests
             DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
             while (DateTime.Now < end)
             {
-                Application.DoEvents();
+                try
+                {
+                    Application.DoEvents();
+                }
+                catch (Exception ex)
+                {
+                    // Mono raises timer exceptions here instead of through Application.ThreadException.
+                    Errors.Add(ex);
+                }
                 System.Threading.Thread.Sleep(10);
             }
         }

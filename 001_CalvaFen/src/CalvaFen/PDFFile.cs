@@ -65,6 +65,8 @@ namespace CalvaFen
 			PDFFile result = new PDFFile();
 			int read;
 
+			// ParseNextObject adds every indirect object to the process-wide library; keep only this file's.
+			IndirectObjectLibrary.ObjectList.Clear();
 			using (MemoryStream stream = new MemoryStream(File.ReadAllBytes(path)))
 			{
 				// ParseNextObject is only called on a byte that is not white space, since its checks

@@ -373,7 +373,7 @@ namespace CalvaFen
 				strBuilder.Append((char)currentByte);
 			}
 			
-			var objectIDAndSize = strBuilder.ToString().Split(' ');
+			var objectIDAndSize = strBuilder.ToString().Trim().Split(' ');
 			if (objectIDAndSize.Length != 2)
 			{
 				return null;

@@ -844,8 +844,8 @@ namespace Talsatec.BookReader
             finally
             {
                 // The text object is released in finally, so it is freed even when a word read
-                // fails part way through the loop.
-                Marshal.ReleaseComObject(wordsText);
+                // fails part way through the loop; only a COM object can be released.
+                if (Marshal.IsComObject(wordsText)) Marshal.ReleaseComObject(wordsText);
             }
             int closestQuadIndex = -1;
             double minDistance = double.MaxValue;

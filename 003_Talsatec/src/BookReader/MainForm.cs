@@ -410,7 +410,7 @@ namespace Talsatec.BookReader
 		{
 			try
 			{
-				this.UpdateStreamEnding();
+				this.Invoke(new MethodInvoker(this.UpdateStreamEnding));
 			}
 			catch (Exception ex)
 			{

@@ -1,0 +1,150 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using AcaSpeakNet;
+using AxPDFXCviewAxLib;
+using Talsatec.BookReader;
+using Talsatec.TalsatecRead.Hooks;
+using Xunit;
+
+namespace Tests
+{
+    public class SpeechTests
+    {
+        static readonly string Book = Reader.MakePdf("speech.pdf",
+            new[] { "First page here. It has two sentences.", "Another line follows." },
+            new string[0],
+            new[] { "* A bullet line.", "Third page ends." });
+
+        static AxCoPDFXCview View(MainForm form)
+        {
+            return Reader.Get<AxCoPDFXCview>(form, "mPdfView");
+        }
+
+        static void Notify(MainForm form, string name)
+        {
+            Reader.Call(form, "pdfMain_OnEvent", View(form), new _IPDFXCviewEvents_OnEventEvent(4, name));
+        }
+
+        /// <summary>
+        /// A key as the viewer reports it: down (256), char (258) or up (257), Ctrl held or not.
+        /// </summary>
+        static void Key(MainForm form, int code, int msg, bool ctrl = false)
+        {
+            // Mono's X11 driver keeps Control.ModifierKeys in its key state table.
+            Type x11 = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11");
+            object keyboard = x11.GetField("Keyboard", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            byte[] state = (byte[])keyboard.GetType().GetField("key_state_table", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(keyboard);
+            state[0x11] = (byte)(ctrl ? 0x80 : 0);
+            View(form).SetProperty("Notifications.Keyboard.Code", code);
+            View(form).SetProperty("Notifications.Keyboard.Msg", msg);
+            Notify(form, "Notifications.Keyboard");
+            state[0x11] = 0;
+        }
+
+        static string Output(Action action)
+        {
+            TextWriter old = Console.Out;
+            StringWriter writer = new StringWriter();
+            Console.SetOut(writer);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(old);
+            }
+            Console.Write(writer);
+            return writer.ToString();
+        }
+
+        static object State(MainForm form, string name)
+        {
+            object state = Reader.Get<object>(form, "mState");
+            return state.GetType().GetField(name).GetValue(state);
+        }
+
+        static MainForm Open(string voice)
+        {
+            MainForm form = Reader.Open(Book);
+            form.SetVoiceSettings(voice, 0, false);
+            return form;
+        }
+
+        [Fact]
+        public void PlayReadsEachSentenceThenTheNextPageWithTextAndStops()
+        {
+            using (MainForm form = Open("Emma"))
+            {
+                string said = Output(() => { Reader.Get<Button>(form, "mPlayBtn").PerformClick(); Reader.Pump(3000); });
+                string[] lines = said.Split('\n').Where(l => l.StartsWith("SAPI: Emma: ") && l.Trim().Length > 11).Select(l => l.Substring(12).Trim()).ToArray();
+                Assert.Equal(new[] { "First page here.", "It has two sentences.", "Another line follows.", "* A bullet line.", "Third page ends." }, lines);
+                Assert.Contains("getAnnot(2,", said);   // each highlight is replaced by the next one
+                Assert.Equal("Stopped", State(form, "SpeechState").ToString());
+                Assert.True(Reader.Get<Button>(form, "mPlayBtn").Enabled);
+            }
+        }
+
+        [Fact]
+        public void TheAcaSpeakEngineReadsOnFromItsOwnThread()
+        {
+            using (MainForm form = Open("Alice"))
+            {
+                AcaSpeak engine = Reader.Get<AcaSpeak>(form, "mAcaSpeakEngine");
+                System.Collections.Generic.List<int> ends = new System.Collections.Generic.List<int>();
+                engine.EndStream += () => ends.Add(1);
+                Reader.Get<ToolStripMenuItem>(form, "mMenuSpeakPlay").PerformClick();
+                Reader.Pump(8000);
+                Assert.True(ends.Count >= 5, "sentences spoken: " + ends.Count);
+                Assert.Equal("Stopped", State(form, "SpeechState").ToString());
+                Assert.Equal(2, (int)Reader.Call(form, "CurrentPageIndex"));
+            }
+        }
+
+        [Theory]
+        [InlineData((int)VirtualKey.RETURN, true, (int)VirtualKey.ESCAPE, false)]
+        [InlineData((int)VirtualKey.F14, false, (int)VirtualKey.F15, false)]
+        [InlineData((int)VirtualKey.NUMPAD5, true, (int)VirtualKey.NUMPAD5, true)]
+        public void KeysPlayAndStop(int play, bool playCtrl, int stop, bool stopCtrl)
+        {
+            using (MainForm form = Open("Emma"))
+            {
+                string said = Output(() => { Key(form, play, 257, playCtrl); Reader.Pump(300); });
+                Assert.Contains("SAPI: Emma: First page here.", said);
+                Assert.Equal("Playing", State(form, "SpeechState").ToString());
+                said = Output(() => { Key(form, stop, 257, stopCtrl); Reader.Pump(500); });
+                Assert.Equal("Stopped", State(form, "SpeechState").ToString());
+                Assert.DoesNotContain("SAPI: Emma: Another", said);
+            }
+        }
+
+        [Fact]
+        public void AClickChoosesTheSentenceThePlayStartsAt()
+        {
+            using (MainForm form = Open("Emma"))
+            {
+                AxCoPDFXCview view = View(form);
+                Func<Point, double[]> page = p =>
+                {
+                    object r;
+                    view.DoVerb("Documents[#" + Reader.Get<int>(form, "mDocId") + "].Pages[0]", "TranslateScreenPoint", new object[] { p.X, p.Y }, out r);
+                    return (double[])r;
+                };
+                Point origin = view.PointToScreen(new Point(0, 0));
+                double[] a = page(origin), b = page(new Point(origin.X + 100, origin.Y + 100));
+                double scale = 100 / (b[0] - a[0]);
+                Cursor.Position = new Point(origin.X + (int)((55 - a[0]) * scale), origin.Y + (int)((842 - 782 + 20 - a[1]) * scale));
+                view.SetProperty("Notifications.Mouse.msg", 514);
+                Notify(form, "Notifications.Mouse");
+                Reader.Pump(500);
+                string said = Output(() => { Reader.Get<Button>(form, "mPlayBtn").PerformClick(); Reader.Pump(300); });
+                Assert.Contains("SAPI: Emma: Another line follows.", said);
+                Assert.DoesNotContain("First page here.", said);
+            }
+        }
+    }
+}
