@@ -27,6 +27,20 @@ namespace Tests
         }
 
         [Fact]
+        public void StartEndsAtTheTrialCheck()
+        {
+            System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("mono", "BookReader.exe \"" + TwoPages + "\"");
+            start.UseShellExecute = false;
+            start.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            using (System.Diagnostics.Process process = System.Diagnostics.Process.Start(start))
+            {
+                // The main window would keep the process in Application.Run.
+                Assert.True(process.WaitForExit(60000));
+                Assert.Equal(0, process.ExitCode);
+            }
+        }
+
+        [Fact]
         public void OpensAFileGivenOnTheCommandLine()
         {
             using (MainForm form = Reader.Open(TwoPages))

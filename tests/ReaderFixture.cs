@@ -47,9 +47,19 @@ namespace Tests
         public static MainForm Open(string path)
         {
             MainForm form = new MainForm(path);
+            form.Disposed += (sender, e) => Release(form);
             form.Show();
             Pump(1000);
             return form;
+        }
+
+        /// <summary>
+        /// The engine is one per process: a window that is closed, or left hidden, must stop
+        /// hearing its end of stream.
+        /// </summary>
+        public static void Release(MainForm form)
+        {
+            Get<AcaSpeakNet.AcaSpeak>(form, "mAcaSpeakEngine").EndStream -= (AcaSpeakNet.AcaSpeak.EndStreamEventHandler)Delegate.CreateDelegate(typeof(AcaSpeakNet.AcaSpeak.EndStreamEventHandler), form, "mAcaSpeakEngine_EndStream");
         }
 
         public static void Pump(int milliseconds)

@@ -146,5 +146,118 @@ namespace Tests
                 Assert.DoesNotContain("First page here.", said);
             }
         }
-    }
+    
+        [Fact]
+        public void CtrlRightSkipsToTheNextSentence()
+        {
+            using (MainForm form = Open("Emma"))
+            {
+                Reader.Get<Button>(form, "mPlayBtn").PerformClick();
+                Reader.Pump(300);
+                string said = Output(() => { Key(form, (int)VirtualKey.RIGHT, 257, true); Reader.Pump(400); });
+                Assert.Contains("SAPI: Emma: Another line follows.", said);
+            }
+        }
+
+        [Fact]
+        public void VolumeKeysAndRateReachTheVoices()
+        {
+            using (MainForm form = Open("Alice"))
+            {
+                Reader.Get<TrackBar>(form, "trbVolume").Value = 50;
+                Key(form, (int)VirtualKey.NUMPAD8, 257, true);
+                Assert.Equal(60, Reader.Get<SpeechLib.SpVoice>(form, "mVoice").Volume);
+                Key(form, (int)VirtualKey.NUMPAD2, 257, true);
+                Key(form, (int)VirtualKey.NUMPAD2, 257, true);
+                Assert.Equal(40, Talsatec.BookReader.Properties.Settings.Default.Volume);
+                form.SetVoiceSettings("Alice", 3, false);
+                Reader.Call(form, "SpeakThis", "Faster.");
+                AcaSpeak engine = Reader.Get<AcaSpeak>(form, "mAcaSpeakEngine");
+                Assert.Equal(90, engine.Speed);   // rate 3 maps to speed 3 * 30
+                Assert.Equal(4000, engine.Volume);
+            }
+        }
+
+        [Fact]
+        public void EchoSpeaksEachFinishedWordWhileAnEditorIsOpen()
+        {
+            using (MainForm form = Open("Emma"))
+            {
+                Talsatec.BookReader.Properties.Settings.Default.EchoWords = true;
+                Notify(form, "TextEditor::OnStart");
+                Reader.Pump(700);
+                string said = Output(() => { foreach (char c in "cat ") Key(form, c, 258); Reader.Pump(300); });
+                Assert.Contains("SAPI: Emma: cat", said);
+                Notify(form, "TextEditor::OnStop");
+                said = Output(() => { foreach (char c in "dog ") Key(form, c, 258); Reader.Pump(300); });
+                Assert.DoesNotContain("dog", said);
+            }
+        }
+
+        [Fact]
+        public void PlaySpeaksTheSelectedFieldOrAnnotation()
+        {
+            using (MainForm form = Open("Emma"))
+            {
+                // The stand-in selects no field or annotation: FocusGained finds none and Play reads the page.
+                Notify(form, "Global::FocusGained");
+                Assert.Equal(0, Reader.Get<int>(form, "speakingSource"));
+                form.GetType().GetField("echoContent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, "A note.");
+                form.GetType().GetField("echoContentAvailable", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, true);
+                form.GetType().GetField("speakingSource", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, 2);
+                string said = Output(() => { Reader.Get<Button>(form, "mPlayBtn").PerformClick(); Reader.Pump(300); });
+                Assert.Contains("SAPI: Emma: A note.", said);
+                Assert.DoesNotContain("First page", said);
+            }
+        }
+
+        [Fact]
+        public void GetAllSAPIVoicesFailsQuietlyUnderMono()
+        {
+            System.Threading.Tasks.Task<SAPI5Voice[]> task = System.Threading.Tasks.Task.Run(() => SAPI5Voice.GetAllSAPIVoices());
+            Assert.True(task.Wait(5000));
+            Assert.Empty(task.Result);   // Dispatcher.Invoke fails and the catch returns what was built
+        }
+
+        [Theory]
+        [InlineData(new[] { "One. Two three.", "Four" }, new[] { "", "One.", " Two three.", "" })]
+        [InlineData(new[] { "Pi is 3.5 e.g. here. Yes" }, new[] { "", "Pi is 3.5 e.g. here.", " Yes" })]
+        [InlineData(new[] { "It goes on and", "- bullet. and on" }, new[] { "", "It goes on and", "- bullet.", " and on" })]
+        public void SplitIntoSentencesBreaksAtTerminatorsBulletsAndCapitals(string[] lines, string[] expected)
+        {
+            using (MainForm form = Reader.Open(Reader.MakePdf("split.pdf", lines)))
+            {
+                object[] sentences = ((Array)Reader.Call(form, "SplitIntoSentences")).Cast<object>().ToArray();
+                object result;
+                string[] texts = sentences.Select(x => { int o = (int)x.GetType().GetField("Offset").GetValue(x), l = (int)x.GetType().GetField("Length").GetValue(x);
+                    View(form).DoVerb("Documents[#" + Reader.Get<int>(form, "mDocId") + "].Pages[0].Text", "Get", new object[] { o, l, 1 }, out result); return (string)result; }).ToArray();
+                Assert.Equal(expected, texts.Take(expected.Length).Select(t => t.TrimEnd()).ToArray());
+            }
+        }
+
+        [Theory]
+        [InlineData("Emma", 0)]
+        [InlineData("Jac", 1)]
+        [InlineData("Nobody", -1)]
+        public void IndexOfVoiceMatchesByPrefix(string name, int index)
+        {
+            using (MainForm form = Reader.Open(Book))
+            {
+                Assert.Equal(index, (int)Reader.Call(form, "IndexOfVoice", name));
+            }
+        }
+
+        [Theory]
+        [InlineData(95, 100)]
+        [InlineData(5, 0)]
+        public void VolumeStepsClampAtTheSliderEnds(int start, int end)
+        {
+            using (MainForm form = Reader.Open(Book))
+            {
+                Reader.Get<TrackBar>(form, "trbVolume").Value = start;
+                Reader.Call(form, start > 50 ? "VolumeUp" : "VolumeDown");
+                Assert.Equal(end, Reader.Get<TrackBar>(form, "trbVolume").Value);
+            }
+        }
+}
 }

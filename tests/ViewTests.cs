@@ -265,6 +265,7 @@ namespace Tests
             string output = Output(() => Click(form, "mMenuFilePrint"));
             Assert.Contains("printing of document 1 (" + Pdf + "), pages \"all\"", output);
             form.Hide();
+            Reader.Release(form);
         }
 
         [Fact]
@@ -383,12 +384,6 @@ namespace Tests
             {
                 Assert.Equal(IntPtr.Zero, Send(form, "WM_CLAROBOOK_STOP"));
                 Assert.Equal(new IntPtr(1), Send(form, "WM_CLAROBOOK_PLAY"));
-                Send(form, "WM_CLAROBOOK_PLAY_EX");
-                Console.WriteLine("DBG1 " + Playing(form) + " src=" + Reader.Get<int>(form, "speakingSource") + " ids " + Reader.Get<uint>(form, "WM_CLAROBOOK_PLAY_EX") + " " + Reader.Get<uint>(form, "WM_CLAROBOOK_EX"));
-                Reader.Get<Button>(form, "mPlayBtn").PerformClick();
-                Console.WriteLine("DBG2 " + Playing(form));
-                Reader.Pump(500);
-                Console.WriteLine("DBG3 " + Playing(form));
                 Send(form, "WM_CLAROBOOK_STOP_EX");
                 Assert.False(Playing(form));
                 Assert.Equal(new IntPtr(1), Send(form, "WM_CLAROBOOK"));

@@ -2,7 +2,8 @@
  * Opens the reader's protected book containers. A container is a ZIP archive holding book.json
  * (the Book's fields and the names of its PDF entries under "Files") and those PDF entries.
  * Opening reports four stages through BookProgressCall and every refusal through
- * BookValidationErrorCall; only a valid book gets its first PDF written out for the viewer.
+ * BookValidationErrorCall; only a valid book gets its PDFs written out for the viewer, each into a
+ * virtual file made through BoxedAppSDK (the first is the book's VirtPath).
  */
 using System;
 using System.Collections.Generic;
@@ -12,7 +13,9 @@ using System.IO;
 using System.IO.Compression;
 using System.Net;
 using System.Text;
+using Microsoft.Win32.SafeHandles;
 using Newtonsoft.Json;
+using Talsatec.Virtualisation;
 
 namespace Talsatec.BookReader
 {
@@ -71,6 +74,9 @@ namespace Talsatec.BookReader
                     {
                         string target = Path.Combine(folder, name);
                         Directory.CreateDirectory(Path.GetDirectoryName(target));
+                        BoxedAppSDK.BoxedAppSDK_Init();
+                        new SafeFileHandle(BoxedAppSDK.BoxedAppSDK_CreateVirtualFile(target, BoxedAppSDK.EFileAccess.GenericWrite, BoxedAppSDK.EFileShare.Read,
+                            IntPtr.Zero, BoxedAppSDK.ECreationDisposition.CreateAlways, BoxedAppSDK.EFileAttributes.Normal, IntPtr.Zero), true).Dispose();
                         archive.GetEntry(name).ExtractToFile(target, true);
                         book.PDFFileMaps[name] = target;
                         if (book.VirtPath == null)

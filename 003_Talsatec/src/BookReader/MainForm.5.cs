@@ -186,6 +186,7 @@ namespace Talsatec.BookReader
                                         });
                                         bwd.RunWorkerCompleted += new RunWorkerCompletedEventHandler((sender, args) =>
                                         {
+                                            CalvaFen.PDFFile.TaskProgress -= new EventHandler<CalvaFen.TaskEventArgs>(PDFFile_TaskProgress);
                                             LoadFile();
                                         });
                                         bwd.RunWorkerAsync();
