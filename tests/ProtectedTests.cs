@@ -269,8 +269,6 @@ namespace Tests
                     save.PerformClick();
                 }
             });
-            // Print starts a thread that re-enables the item through the window every second for
-            // the program's life, so this window stays open (hidden) until the run ends.
             MainForm form = Reader.Open(book);
             AxCoPDFXCview view = Reader.Get<AxCoPDFXCview>(form, "mPdfView");
             PumpUntil(() => Reader.Get<bool>(form, "mHasFile"));
@@ -313,7 +311,7 @@ namespace Tests
             output = Output(() => { Reader.Call(form, "HandleFile", book); PumpUntil(() => Reader.Get<int>(form, "mDocId") != id); Reader.Pump(500); });
             Assert.Contains("this.importAnFDF(\"" + folder + "/annotations_", output);
             watch.Dispose();
-            form.Hide();
+            Reader.KeepOpen(form);
         }
 
         [Theory]

@@ -254,8 +254,6 @@ namespace Tests
         [Fact]
         public void PrintPrintsTheWholeUnprotectedDocument()
         {
-            // Print starts a thread that re-enables the item through the window every second for
-            // the program's life, so this window stays open (hidden) until the run ends.
             MainForm form = Reader.Open(Pdf);
             View(form).SetProperty("Commands[\"Print\"].State", "Offline");
             Reader.Call(form, "mUpdateMenusTmr_Tick", null, EventArgs.Empty);
@@ -264,8 +262,7 @@ namespace Tests
             Reader.Call(form, "mUpdateMenusTmr_Tick", null, EventArgs.Empty);
             string output = Output(() => Click(form, "mMenuFilePrint"));
             Assert.Contains("printing of document 1 (" + Pdf + "), pages \"all\"", output);
-            form.Hide();
-            Reader.Release(form);
+            Reader.KeepOpen(form);
         }
 
         [Fact]
@@ -388,6 +385,23 @@ namespace Tests
                 Assert.False(Playing(form));
                 Assert.Equal(new IntPtr(1), Send(form, "WM_CLAROBOOK"));
             }
+        }
+
+        [Fact]
+        public void ExitSavesSettingsAndClosesEveryDocument()
+        {
+            MainForm form = Reader.Open(Pdf);
+            AxCoPDFXCview view = View(form);
+            Settings.Default.Volume = 35;
+            string output = Output(() => Click(form, "mMenuFileExit"));
+            Reader.Pump(300);
+            Settings.Default.Reload();
+            Assert.Equal(35, Settings.Default.Volume);
+            Assert.Contains("PDFXCview: saving settings", output);
+            int count;
+            view.GetDocumentsCount(out count);
+            Assert.Equal(0, count);
+            Assert.True(form.IsDisposed);
         }
 
         [Fact]

@@ -904,6 +904,12 @@ namespace Talsatec.BookReader
         /// </summary>
         private void frmPDFExchange_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // Mono raises FormClosing again from the Application.Exit below; the work runs once.
+            if (mClosing)
+            {
+                return;
+            }
+            mClosing = true;
             try
             {
                 if (InvokeRequired)

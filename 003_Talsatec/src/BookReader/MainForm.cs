@@ -100,6 +100,7 @@ namespace Talsatec.BookReader
 		private bool mInit;
 		private bool mBlock;
 		private bool mGoToPageTxtFocus;
+		private bool mClosing;
 		private bool mLoadedFile;
 		private bool mInitProgress;
 		private int mFuncComplete;
