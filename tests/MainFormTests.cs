@@ -27,8 +27,11 @@ namespace Tests
         }
 
         [Fact]
-        public void StartEndsAtTheTrialCheck()
+        public void StartRepairsSettingsAndEndsAtTheTrialCheck()
         {
+            string config = Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "Talsatec BookReader_evidencehere", "1.0.0.0", "user.config");
+            Directory.CreateDirectory(Path.GetDirectoryName(config));
+            File.WriteAllText(config, "<configuration><userSettings>");
             System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("mono", "BookReader.exe \"" + TwoPages + "\"");
             start.UseShellExecute = false;
             start.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
@@ -37,6 +40,7 @@ namespace Tests
                 // The main window would keep the process in Application.Run.
                 Assert.True(process.WaitForExit(60000));
                 Assert.Equal(0, process.ExitCode);
+                Assert.False(File.Exists(config));
             }
         }
 

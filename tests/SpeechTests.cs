@@ -259,5 +259,46 @@ namespace Tests
                 Assert.Equal(end, Reader.Get<TrackBar>(form, "trbVolume").Value);
             }
         }
+        [Fact]
+        public void CtrlLeftGoesBackToThePreviousSentence()
+        {
+            using (MainForm form = Open("Emma"))
+            {
+                Reader.Get<Button>(form, "mPlayBtn").PerformClick();
+                for (int i = 0; i < 300 && Reader.Get<int>(form, "mSentenceIndex") < 1; i++)
+                    Reader.Pump(10);
+                string said = Output(() => { Key(form, (int)VirtualKey.LEFT, 257, true); Reader.Pump(300); });
+                Assert.Contains("SAPI: Emma: First page here.", said);
+            }
+        }
+
+        [Fact]
+        public void LeftAndRightTurnPagesWithAPauseBetweenSkips()
+        {
+            using (MainForm form = Open("Emma"))
+            {
+                foreach (int msg in new[] { 256, 257, 256, 257 })
+                    Key(form, (int)VirtualKey.RIGHT, msg);   // the second press falls in the pause
+                Assert.Equal(1, (int)Reader.Call(form, "CurrentPageIndex"));
+                Reader.Pump(500);
+                Key(form, (int)VirtualKey.LEFT, 257);
+                Assert.Equal(0, (int)Reader.Call(form, "CurrentPageIndex"));
+            }
+        }
+
+        [Fact]
+        public void SpeedKeysChangeTheRateThroughTheSettingsDialog()
+        {
+            Talsatec.BookReader.Properties.Settings.Default.SelectedVoiceName = "Emma";
+            Talsatec.BookReader.Properties.Settings.Default.SelectedVoiceRate = 0;
+            using (MainForm form = Reader.Open(Book))
+            {
+                Key(form, (int)VirtualKey.NUMPAD6, 257, true);
+                Key(form, (int)VirtualKey.NUMPAD6, 257, true);
+                Key(form, (int)VirtualKey.NUMPAD4, 257, true);
+                Assert.Equal(1, Reader.Get<SpeechLib.SpVoice>(form, "mVoice").Rate);
+                Assert.Equal(1, Talsatec.BookReader.Properties.Settings.Default.SelectedVoiceRate);
+            }
+        }
 }
 }
