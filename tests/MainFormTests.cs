@@ -85,7 +85,7 @@ namespace Tests
         }
 
         [Fact]
-        public void FileOpenMenuOpensTheChosenFile()
+        public void FileOpenAndCtrlOOpenTheChosenFile()
         {
             using (MainForm form = Reader.Open(null))
             {
@@ -93,6 +93,10 @@ namespace Tests
                 Reader.Get<ToolStripMenuItem>(form, "mMenuFileOpen").PerformClick();
                 Reader.Pump(1000);
                 Assert.Equal("Talsatec BookReader - two-pages", form.Text);
+                AnswerFileDialog(Reader.MakePdf("chosen.pdf", new[] { "Chosen." }));
+                Reader.Key(form, (int)Keys.O, 257, true);
+                Reader.Pump(1500);
+                Assert.Equal("Talsatec BookReader - chosen", form.Text);
             }
         }
 

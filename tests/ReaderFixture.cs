@@ -102,6 +102,23 @@ namespace Tests
             return target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
         }
 
+        /// <summary>
+        /// A key as the viewer reports it: down (256), char (258) or up (257), Ctrl held or not.
+        /// </summary>
+        public static void Key(MainForm form, int code, int msg, bool ctrl = false)
+        {
+            // Mono's X11 driver keeps Control.ModifierKeys in its key state table.
+            Type x11 = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11");
+            object keyboard = x11.GetField("Keyboard", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            byte[] state = (byte[])keyboard.GetType().GetField("key_state_table", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(keyboard);
+            state[0x11] = (byte)(ctrl ? 0x80 : 0);
+            AxCoPDFXCview view = Get<AxCoPDFXCview>(form, "mPdfView");
+            view.SetProperty("Notifications.Keyboard.Code", code);
+            view.SetProperty("Notifications.Keyboard.Msg", msg);
+            Call(form, "pdfMain_OnEvent", view, new _IPDFXCviewEvents_OnEventEvent(4, "Notifications.Keyboard"));
+            state[0x11] = 0;
+        }
+
         public static object Property(MainForm form, string name)
         {
             object value;

@@ -265,7 +265,7 @@ namespace Tests
             using (MainForm form = Open("Emma"))
             {
                 Reader.Get<Button>(form, "mPlayBtn").PerformClick();
-                for (int i = 0; i < 300 && Reader.Get<int>(form, "mSentenceIndex") < 1; i++)
+                for (int i = 0; i < 300 && Reader.Get<int>(form, "mSentenceIndex") < 2; i++)   // sentence 0 is the empty start
                     Reader.Pump(10);
                 string said = Output(() => { Key(form, (int)VirtualKey.LEFT, 257, true); Reader.Pump(300); });
                 Assert.Contains("SAPI: Emma: First page here.", said);

@@ -147,6 +147,8 @@ namespace Tests
                     Assert.Equal(!before, Checked(form, bar[0]));
                     Assert.Equal(!setting, (bool)Settings.Default[bar[2]]);
                 }
+                Reader.Key(form, (int)Keys.F, 257, true);
+                Assert.Equal(0, Reader.Property(form, "View.Bars[\"Find\"].Visible"));
                 bool toolbar = Settings.Default.AnnotationToolbarVisible;
                 Click(form, "mMenuViewToolbarsComment");
                 Assert.Equal(!toolbar, Settings.Default.AnnotationToolbarVisible);

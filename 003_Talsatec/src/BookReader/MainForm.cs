@@ -164,6 +164,7 @@ namespace Talsatec.BookReader
 		{
 			this.tmrInitVoice.Enabled = false;
 			this.SetVoiceSettings(this.mLastVoice, this.mLastRate, this.mTalsatecReadChecked);
+			this.speechSettingsForm.SetCurrentSettings(this.mLastVoice, this.mLastRate);
 		}
 
 		/// <summary>
