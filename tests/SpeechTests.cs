@@ -300,5 +300,150 @@ namespace Tests
                 Assert.Equal(1, Talsatec.BookReader.Properties.Settings.Default.SelectedVoiceRate);
             }
         }
+        static Form ShowSpeechDialog(MainForm form)
+        {
+            Reader.Get<ToolStripMenuItem>(form, "mMenuOptionsSpeech").PerformClick();
+            Reader.Pump(300);
+            return Reader.Get<Form>(form, "speechSettingsForm");
+        }
+
+        [Fact]
+        public void SpeechDialogListsBothEnginesAndOkAppliesTheChoice()
+        {
+            using (MainForm form = Open("Emma"))
+            {
+                Form dialog = ShowSpeechDialog(form);
+                ComboBox voices = Reader.Get<ComboBox>(dialog, "cboVoice");
+                Assert.Contains("Claire - french", voices.Items.Cast<string>());
+                Assert.Contains("Sanne - Dutch (Netherlands)", voices.Items.Cast<string>());
+                Assert.False(Reader.Get<CheckBox>(dialog, "chkUseTalsatecReadSettings").Enabled);   // no INI file
+                Assert.Equal(SpeechSettingsDialog.VoiceLanguageEntries().Count, Reader.Get<FlowLayoutPanel>(dialog, "pnlSecondaryLanguages").Controls.Count);
+                voices.SelectedItem = "Claire - french";
+                Reader.Get<TrackBar>(dialog, "trbVoiceRate").Value = 3;
+                Reader.Get<ComboBox>(dialog, "cboHighlightBackgroundColour").SelectedIndex = 2;
+                Reader.Get<CheckBox>(dialog, "chkEchoWords").Checked = true;
+                Reader.Get<Button>(dialog, "btnOK").PerformClick();
+                Reader.Call(form, "SpeakThis", "Bonjour.");
+                AcaSpeak engine = Reader.Get<AcaSpeak>(form, "mAcaSpeakEngine");
+                Assert.Equal(90, engine.Speed);
+                Assert.Equal(Reader.Get<TrackBar>(form, "trbVolume").Value * 100, engine.Volume);
+                Assert.Equal("Claire", Talsatec.BookReader.Properties.Settings.Default.SelectedVoiceName);
+                Assert.Equal(ColourPickerComboBox.HighlightColours[2], Talsatec.BookReader.Properties.Settings.Default.BackgroundHighlightColour);
+                Assert.True(Talsatec.BookReader.Properties.Settings.Default.EchoWords);
+                ShowSpeechDialog(form);
+                voices.SelectedItem = "Sanne - Dutch (Netherlands)";
+                Reader.Get<Button>(dialog, "btnOK").PerformClick();
+                Assert.Contains("SAPI: Sanne: Hallo.", Output(() => { Reader.Call(form, "SpeakThis", "Hallo."); Reader.Pump(100); }));
+            }
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void CancelAndClosingRevertTheSpeechDialog(bool cancel)
+        {
+            using (MainForm form = Open("Emma"))
+            {
+                Form dialog = ShowSpeechDialog(form);
+                Reader.Get<TrackBar>(dialog, "trbVoiceRate").Value = 5;
+                Reader.Get<ComboBox>(dialog, "cboVoice").SelectedItem = "Claire - french";
+                if (cancel)
+                    Reader.Get<Button>(dialog, "btnCancel").PerformClick();
+                else
+                    dialog.Close();
+                Assert.False(dialog.Visible);
+                Assert.Equal(0, Reader.Get<TrackBar>(dialog, "trbVoiceRate").Value);
+                Assert.StartsWith("Emma", (string)Reader.Get<ComboBox>(dialog, "cboVoice").SelectedItem);
+                Assert.Equal(1, Reader.Get<int>(form, "mVoiceType"));
+            }
+        }
+
+        [Fact]
+        public void TalsatecReadSettingsComeFromItsIniFile()
+        {
+            string ini = Path.Combine(Application.StartupPath, "TalsatecRead.ini");
+            File.WriteAllText(ini, "[Speech]\r\nVoice1=Jack\r\nSpeechSpeed1=2\r\nSpeechVolume1=30\r\n");
+            try
+            {
+                using (MainForm form = Open("Emma"))
+                {
+                    Form dialog = ShowSpeechDialog(form);
+                    CheckBox use = Reader.Get<CheckBox>(dialog, "chkUseTalsatecReadSettings");
+                    Assert.True(use.Enabled);
+                    use.Checked = true;
+                    Reader.Get<Button>(dialog, "btnOK").PerformClick();
+                    SpeechLib.SpVoice voice = Reader.Get<SpeechLib.SpVoice>(form, "mVoice");
+                    Assert.Equal("Jack", voice.Voice.GetAttribute("Name"));
+                    Assert.Equal(2, voice.Rate);
+                    Assert.Equal(30, voice.Volume);
+                }
+            }
+            finally
+            {
+                File.Delete(ini);
+                Talsatec.BookReader.Properties.Settings.Default.UseTalsatecReadSettings = false;
+            }
+        }
+
+        [Fact]
+        public void TheLanguagePickerShowsFlagsAndSwitchesTheVoice()
+        {
+            Talsatec.BookReader.Properties.Settings.Default.SecondaryLanguagesEnabled = true;
+            Talsatec.BookReader.Properties.Settings.Default.DutchNLCurrentVoice = "Sanne";
+            try
+            {
+                using (MainForm form = Open("Emma"))
+                {
+                    LanguagePickerComboBox picker = Reader.Get<LanguagePickerComboBox>(form, "lpcboLanguages");
+                    Assert.True(picker.Visible);
+                    Assert.Equal(SpeechSettingsDialog.VoiceLanguageEntries(), picker.Items.Cast<VoiceLanguageEntry>());
+                    int dutch = picker.Items.Cast<VoiceLanguageEntry>().ToList().FindIndex(x => x.LCID == 1043);
+                    using (Bitmap image = new Bitmap(40, 30))
+                    using (Graphics g = Graphics.FromImage(image))
+                    {
+                        picker.GetType().GetMethod("OnDrawItem", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(picker,
+                            new object[] { new DrawItemEventArgs(g, picker.Font, new Rectangle(0, 0, 40, 30), dutch, DrawItemState.None) });
+                        Assert.True(Enumerable.Range(0, 30).Select(y => image.GetPixel(20, y)).Distinct().Count() > 2);   // red, white and blue on the background
+                    }
+                    picker.SelectedIndex = dutch;
+                    Assert.Contains("SAPI: Sanne: Hallo.", Output(() => { Reader.Call(form, "SpeakThis", "Hallo."); Reader.Pump(100); }));
+                }
+            }
+            finally
+            {
+                Talsatec.BookReader.Properties.Settings.Default.SecondaryLanguagesEnabled = false;
+            }
+        }
+
+        [Theory]
+        [InlineData(0, 1)]
+        [InlineData(20, 2)]
+        [InlineData(1000, 0)]
+        public void ASelectionStartsAtTheSentenceHoldingItsOffset(int offset, int sentence)
+        {
+            using (MainForm form = Open("Emma"))
+            {
+                object state = Reader.Get<object>(form, "mState");
+                FieldInfo start = state.GetType().GetField("ReadingStart");
+                start.SetValue(state, Enum.ToObject(start.FieldType, 2));   // SelectionMade
+                state.GetType().GetField("StartReadingAt").SetValue(state, offset);
+                form.GetType().GetField("mState", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, state);
+                Reader.Call(form, "HighlightAndSpeak");
+                Assert.Equal(sentence, Reader.Get<int>(form, "mSentenceIndex"));
+            }
+        }
+
+        [Theory]
+        [InlineData("British", LocaleID.English_UK, "Emma", "Emma")]
+        [InlineData("FRENCH", LocaleID.France_French_FR, "", "NONE")]
+        [InlineData("klingon", LocaleID.NotPermitted, "Emma", null)]
+        public void VoiceLanguageEntriesMapLanguagesToTheirSettings(string language, LocaleID id, string voice, string loaded)
+        {
+            Assert.Equal(id, VoiceLanguageEntry.LocaleIDForLanguageString(language));
+            VoiceLanguageEntry entry = new VoiceLanguageEntry((int)id, new System.Collections.Generic.List<string>());
+            entry.SetDefaultSecondaryLanguage(voice);
+            VoiceLanguageEntry.LoadDefaultEntries(new System.Collections.Generic.List<VoiceLanguageEntry> { entry });
+            Assert.Equal(loaded, entry.SelectedVoiceName);
+        }
 }
 }

@@ -381,11 +381,17 @@ namespace Tests
         {
             using (MainForm form = Reader.Open(Pdf))
             {
+                form.SetVoiceSettings("Emma", 0, false);
+                Assert.Equal(new IntPtr(1), Send(form, "WM_CLAROBOOK"));
                 Assert.Equal(IntPtr.Zero, Send(form, "WM_CLAROBOOK_STOP"));
                 Assert.Equal(new IntPtr(1), Send(form, "WM_CLAROBOOK_PLAY"));
+                // PostMessage has no queue to deliver the _EX message to: it is sent here.
+                Send(form, "WM_CLAROBOOK_PLAY_EX");
+                Assert.True(Playing(form));
+                Assert.Equal(IntPtr.Zero, Send(form, "WM_CLAROBOOK_PLAY"));
+                Assert.Equal(new IntPtr(1), Send(form, "WM_CLAROBOOK_STOP"));
                 Send(form, "WM_CLAROBOOK_STOP_EX");
                 Assert.False(Playing(form));
-                Assert.Equal(new IntPtr(1), Send(form, "WM_CLAROBOOK"));
             }
         }
 
