@@ -109,23 +109,6 @@ namespace Tests
             return all;
         }
 
-        static string Output(Action action)
-        {
-            TextWriter old = Console.Out;
-            StringWriter writer = new StringWriter();
-            Console.SetOut(writer);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Console.SetOut(old);
-            }
-            Console.Write(writer);
-            return writer.ToString();
-        }
-
         static void PumpUntil(Func<bool> done)
         {
             for (int i = 0; i < 100 && !done(); i++)
@@ -295,7 +278,7 @@ namespace Tests
                 Assert.True(pixel.R == pixel.G && pixel.G == pixel.B);
             }
 
-            string output = Output(() => Reader.Get<ToolStripMenuItem>(form, "mMenuFilePrint").PerformClick());
+            string output = Reader.Output(() => Reader.Get<ToolStripMenuItem>(form, "mMenuFilePrint").PerformClick());
             Assert.Contains("pages \"1\"", output);
             Assert.Equal(1, Reader.Property(form, "General.DenyAllPrintOperations"));
 
@@ -303,12 +286,12 @@ namespace Tests
             // closes, imported again when it opens and the file exists.
             int id = Reader.Get<int>(form, "mDocId");
             view.SetDocumentProperty(id, "Modified", 1);
-            output = Output(() => { view.CloseDocument(id); Reader.Pump(500); });
+            output = Reader.Output(() => { view.CloseDocument(id); Reader.Pump(500); });
             string folder = Reader.Get<string>(form, "mAnnotationsDirectory");
             Assert.Contains("this.exportAsFDF(true, true, null, true, \"" + folder + "/annotations_", output);
             Assert.Single(messages);
             File.WriteAllText(folder + "/annotations_" + typeof(MainForm).GetMethod("GetHashString", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { "protected-book" }) + ".fdf", "");
-            output = Output(() => { Reader.Call(form, "HandleFile", book); PumpUntil(() => Reader.Get<int>(form, "mDocId") != id); Reader.Pump(500); });
+            output = Reader.Output(() => { Reader.Call(form, "HandleFile", book); PumpUntil(() => Reader.Get<int>(form, "mDocId") != id); Reader.Pump(500); });
             Assert.Contains("this.importAnFDF(\"" + folder + "/annotations_", output);
             watch.Dispose();
             Reader.KeepOpen(form);

@@ -119,6 +119,26 @@ namespace Tests
             state[0x11] = 0;
         }
 
+        /// <summary>
+        /// The lines the stand-ins (and anything else) print while the action runs.
+        /// </summary>
+        public static string Output(Action action)
+        {
+            TextWriter old = Console.Out;
+            StringWriter writer = new StringWriter();
+            Console.SetOut(writer);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(old);
+            }
+            Console.Write(writer);
+            return writer.ToString();
+        }
+
         public static object Property(MainForm form, string name)
         {
             object value;

@@ -29,39 +29,6 @@ namespace Tests
             Reader.Call(form, "pdfMain_OnEvent", View(form), new _IPDFXCviewEvents_OnEventEvent(4, name));
         }
 
-        /// <summary>
-        /// A key as the viewer reports it: down (256), char (258) or up (257), Ctrl held or not.
-        /// </summary>
-        static void Key(MainForm form, int code, int msg, bool ctrl = false)
-        {
-            // Mono's X11 driver keeps Control.ModifierKeys in its key state table.
-            Type x11 = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11");
-            object keyboard = x11.GetField("Keyboard", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            byte[] state = (byte[])keyboard.GetType().GetField("key_state_table", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(keyboard);
-            state[0x11] = (byte)(ctrl ? 0x80 : 0);
-            View(form).SetProperty("Notifications.Keyboard.Code", code);
-            View(form).SetProperty("Notifications.Keyboard.Msg", msg);
-            Notify(form, "Notifications.Keyboard");
-            state[0x11] = 0;
-        }
-
-        static string Output(Action action)
-        {
-            TextWriter old = Console.Out;
-            StringWriter writer = new StringWriter();
-            Console.SetOut(writer);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Console.SetOut(old);
-            }
-            Console.Write(writer);
-            return writer.ToString();
-        }
-
         static object State(MainForm form, string name)
         {
             object state = Reader.Get<object>(form, "mState");
@@ -80,7 +47,7 @@ namespace Tests
         {
             using (MainForm form = Open("Emma"))
             {
-                string said = Output(() => { Reader.Get<Button>(form, "mPlayBtn").PerformClick(); Reader.Pump(3000); });
+                string said = Reader.Output(() => { Reader.Get<Button>(form, "mPlayBtn").PerformClick(); Reader.Pump(3000); });
                 string[] lines = said.Split('\n').Where(l => l.StartsWith("SAPI: Emma: ") && l.Trim().Length > 11).Select(l => l.Substring(12).Trim()).ToArray();
                 Assert.Equal(new[] { "First page here.", "It has two sentences.", "Another line follows.", "* A bullet line.", "Third page ends." }, lines);
                 Assert.Contains("getAnnot(2,", said);   // each highlight is replaced by the next one
@@ -113,10 +80,10 @@ namespace Tests
         {
             using (MainForm form = Open("Emma"))
             {
-                string said = Output(() => { Key(form, play, 257, playCtrl); Reader.Pump(300); });
+                string said = Reader.Output(() => { Reader.Key(form, play, 257, playCtrl); Reader.Pump(300); });
                 Assert.Contains("SAPI: Emma: First page here.", said);
                 Assert.Equal("Playing", State(form, "SpeechState").ToString());
-                said = Output(() => { Key(form, stop, 257, stopCtrl); Reader.Pump(500); });
+                said = Reader.Output(() => { Reader.Key(form, stop, 257, stopCtrl); Reader.Pump(500); });
                 Assert.Equal("Stopped", State(form, "SpeechState").ToString());
                 Assert.DoesNotContain("SAPI: Emma: Another", said);
             }
@@ -141,7 +108,7 @@ namespace Tests
                 view.SetProperty("Notifications.Mouse.msg", 514);
                 Notify(form, "Notifications.Mouse");
                 Reader.Pump(500);
-                string said = Output(() => { Reader.Get<Button>(form, "mPlayBtn").PerformClick(); Reader.Pump(300); });
+                string said = Reader.Output(() => { Reader.Get<Button>(form, "mPlayBtn").PerformClick(); Reader.Pump(300); });
                 Assert.Contains("SAPI: Emma: Another line follows.", said);
                 Assert.DoesNotContain("First page here.", said);
             }
@@ -154,7 +121,7 @@ namespace Tests
             {
                 Reader.Get<Button>(form, "mPlayBtn").PerformClick();
                 Reader.Pump(300);
-                string said = Output(() => { Key(form, (int)VirtualKey.RIGHT, 257, true); Reader.Pump(400); });
+                string said = Reader.Output(() => { Reader.Key(form, (int)VirtualKey.RIGHT, 257, true); Reader.Pump(400); });
                 Assert.Contains("SAPI: Emma: Another line follows.", said);
             }
         }
@@ -165,10 +132,10 @@ namespace Tests
             using (MainForm form = Open("Alice"))
             {
                 Reader.Get<TrackBar>(form, "trbVolume").Value = 50;
-                Key(form, (int)VirtualKey.NUMPAD8, 257, true);
+                Reader.Key(form, (int)VirtualKey.NUMPAD8, 257, true);
                 Assert.Equal(60, Reader.Get<SpeechLib.SpVoice>(form, "mVoice").Volume);
-                Key(form, (int)VirtualKey.NUMPAD2, 257, true);
-                Key(form, (int)VirtualKey.NUMPAD2, 257, true);
+                Reader.Key(form, (int)VirtualKey.NUMPAD2, 257, true);
+                Reader.Key(form, (int)VirtualKey.NUMPAD2, 257, true);
                 Assert.Equal(40, Talsatec.BookReader.Properties.Settings.Default.Volume);
                 form.SetVoiceSettings("Alice", 3, false);
                 Reader.Call(form, "SpeakThis", "Faster.");
@@ -186,10 +153,10 @@ namespace Tests
                 Talsatec.BookReader.Properties.Settings.Default.EchoWords = true;
                 Notify(form, "TextEditor::OnStart");
                 Reader.Pump(700);
-                string said = Output(() => { foreach (char c in "cat ") Key(form, c, 258); Reader.Pump(300); });
+                string said = Reader.Output(() => { foreach (char c in "cat ") Reader.Key(form, c, 258); Reader.Pump(300); });
                 Assert.Contains("SAPI: Emma: cat", said);
                 Notify(form, "TextEditor::OnStop");
-                said = Output(() => { foreach (char c in "dog ") Key(form, c, 258); Reader.Pump(300); });
+                said = Reader.Output(() => { foreach (char c in "dog ") Reader.Key(form, c, 258); Reader.Pump(300); });
                 Assert.DoesNotContain("dog", said);
             }
         }
@@ -205,7 +172,7 @@ namespace Tests
                 form.GetType().GetField("echoContent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, "A note.");
                 form.GetType().GetField("echoContentAvailable", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, true);
                 form.GetType().GetField("speakingSource", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, 2);
-                string said = Output(() => { Reader.Get<Button>(form, "mPlayBtn").PerformClick(); Reader.Pump(300); });
+                string said = Reader.Output(() => { Reader.Get<Button>(form, "mPlayBtn").PerformClick(); Reader.Pump(300); });
                 Assert.Contains("SAPI: Emma: A note.", said);
                 Assert.DoesNotContain("First page", said);
             }
@@ -259,6 +226,7 @@ namespace Tests
                 Assert.Equal(end, Reader.Get<TrackBar>(form, "trbVolume").Value);
             }
         }
+
         [Fact]
         public void CtrlLeftGoesBackToThePreviousSentence()
         {
@@ -267,7 +235,7 @@ namespace Tests
                 Reader.Get<Button>(form, "mPlayBtn").PerformClick();
                 for (int i = 0; i < 300 && Reader.Get<int>(form, "mSentenceIndex") < 2; i++)   // sentence 0 is the empty start
                     Reader.Pump(10);
-                string said = Output(() => { Key(form, (int)VirtualKey.LEFT, 257, true); Reader.Pump(300); });
+                string said = Reader.Output(() => { Reader.Key(form, (int)VirtualKey.LEFT, 257, true); Reader.Pump(300); });
                 Assert.Contains("SAPI: Emma: First page here.", said);
             }
         }
@@ -278,10 +246,10 @@ namespace Tests
             using (MainForm form = Open("Emma"))
             {
                 foreach (int msg in new[] { 256, 257, 256, 257 })
-                    Key(form, (int)VirtualKey.RIGHT, msg);   // the second press falls in the pause
+                    Reader.Key(form, (int)VirtualKey.RIGHT, msg);   // the second press falls in the pause
                 Assert.Equal(1, (int)Reader.Call(form, "CurrentPageIndex"));
                 Reader.Pump(500);
-                Key(form, (int)VirtualKey.LEFT, 257);
+                Reader.Key(form, (int)VirtualKey.LEFT, 257);
                 Assert.Equal(0, (int)Reader.Call(form, "CurrentPageIndex"));
             }
         }
@@ -293,9 +261,9 @@ namespace Tests
             Talsatec.BookReader.Properties.Settings.Default.SelectedVoiceRate = 0;
             using (MainForm form = Reader.Open(Book))
             {
-                Key(form, (int)VirtualKey.NUMPAD6, 257, true);
-                Key(form, (int)VirtualKey.NUMPAD6, 257, true);
-                Key(form, (int)VirtualKey.NUMPAD4, 257, true);
+                Reader.Key(form, (int)VirtualKey.NUMPAD6, 257, true);
+                Reader.Key(form, (int)VirtualKey.NUMPAD6, 257, true);
+                Reader.Key(form, (int)VirtualKey.NUMPAD4, 257, true);
                 Assert.Equal(1, Reader.Get<SpeechLib.SpVoice>(form, "mVoice").Rate);
                 Assert.Equal(1, Talsatec.BookReader.Properties.Settings.Default.SelectedVoiceRate);
             }
@@ -305,6 +273,15 @@ namespace Tests
             Reader.Get<ToolStripMenuItem>(form, "mMenuOptionsSpeech").PerformClick();
             Reader.Pump(300);
             return Reader.Get<Form>(form, "speechSettingsForm");
+        }
+
+        /// <summary>
+        /// A voice picked as the user picks it: the selection, then SelectionChangeCommitted.
+        /// </summary>
+        static void Choose(ComboBox voices, string item)
+        {
+            voices.SelectedItem = item;
+            typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(voices, new object[] { EventArgs.Empty });
         }
 
         [Fact]
@@ -318,7 +295,7 @@ namespace Tests
                 Assert.Contains("Sanne - Dutch (Netherlands)", voices.Items.Cast<string>());
                 Assert.False(Reader.Get<CheckBox>(dialog, "chkUseTalsatecReadSettings").Enabled);   // no INI file
                 Assert.Equal(SpeechSettingsDialog.VoiceLanguageEntries().Count, Reader.Get<FlowLayoutPanel>(dialog, "pnlSecondaryLanguages").Controls.Count);
-                voices.SelectedItem = "Claire - french";
+                Choose(voices, "Claire - french");
                 Reader.Get<TrackBar>(dialog, "trbVoiceRate").Value = 3;
                 Reader.Get<ComboBox>(dialog, "cboHighlightBackgroundColour").SelectedIndex = 2;
                 Reader.Get<CheckBox>(dialog, "chkEchoWords").Checked = true;
@@ -331,9 +308,9 @@ namespace Tests
                 Assert.Equal(ColourPickerComboBox.HighlightColours[2], Talsatec.BookReader.Properties.Settings.Default.BackgroundHighlightColour);
                 Assert.True(Talsatec.BookReader.Properties.Settings.Default.EchoWords);
                 ShowSpeechDialog(form);
-                voices.SelectedItem = "Sanne - Dutch (Netherlands)";
+                Choose(voices, "Sanne - Dutch (Netherlands)");
                 Reader.Get<Button>(dialog, "btnOK").PerformClick();
-                Assert.Contains("SAPI: Sanne: Hallo.", Output(() => { Reader.Call(form, "SpeakThis", "Hallo."); Reader.Pump(100); }));
+                Assert.Contains("SAPI: Sanne: Hallo.", Reader.Output(() => { Reader.Call(form, "SpeakThis", "Hallo."); Reader.Pump(100); }));
             }
         }
 
@@ -406,7 +383,7 @@ namespace Tests
                         Assert.True(Enumerable.Range(0, 30).Select(y => image.GetPixel(20, y)).Distinct().Count() > 2);   // red, white and blue on the background
                     }
                     picker.SelectedIndex = dutch;
-                    Assert.Contains("SAPI: Sanne: Hallo.", Output(() => { Reader.Call(form, "SpeakThis", "Hallo."); Reader.Pump(100); }));
+                    Assert.Contains("SAPI: Sanne: Hallo.", Reader.Output(() => { Reader.Call(form, "SpeakThis", "Hallo."); Reader.Pump(100); }));
                 }
             }
             finally

@@ -40,26 +40,6 @@ namespace Tests
         }
 
         /// <summary>
-        /// The lines the viewer stand-in (and anything else) prints while the action runs.
-        /// </summary>
-        static string Output(Action action)
-        {
-            TextWriter old = Console.Out;
-            StringWriter writer = new StringWriter();
-            Console.SetOut(writer);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Console.SetOut(old);
-            }
-            Console.Write(writer);
-            return writer.ToString();
-        }
-
-        /// <summary>
         /// Runs the action on the first tick of the modal loop a click starts.
         /// </summary>
         static void WhileModal(Action action)
@@ -190,7 +170,7 @@ namespace Tests
         {
             using (MainForm form = Reader.Open(Pdf))
             {
-                string output = Output(() =>
+                string output = Reader.Output(() =>
                 {
                     foreach (string item in new[] { "mMenuEditUndo", "mMenuEditRedo", "mMenuEditCopy", "mMenuEditSelectall" })
                         Click(form, item);
@@ -226,7 +206,7 @@ namespace Tests
         {
             using (MainForm form = Reader.Open(Pdf))
             {
-                string output = Output(() => { Click(form, "mMenuAnnotationsSaveAs"); Click(form, "mMenuAnnotationsLoad"); });
+                string output = Reader.Output(() => { Click(form, "mMenuAnnotationsSaveAs"); Click(form, "mMenuAnnotationsLoad"); });
                 Assert.Contains("command ExportAnnots (id 106", output);
                 Assert.Contains("command ImportAnnots (id 107", output);
             }
@@ -246,7 +226,7 @@ namespace Tests
                 File.Delete(path);
                 Click(form, "mMenuFileSaveas");
                 Assert.True(File.Exists(path));
-                string output = Output(() => Click(form, "mMenuExportSubToImage"));
+                string output = Reader.Output(() => Click(form, "mMenuExportSubToImage"));
                 Assert.Contains("command ExportToImage (id 101", output);
                 Assert.Equal(1, Reader.Property(form, "Export.Image.RangeType"));
                 Assert.Equal("", Reader.Property(form, "Export.Image.RangeText"));
@@ -262,7 +242,7 @@ namespace Tests
             Assert.False(Reader.Get<ToolStripMenuItem>(form, "mMenuFilePrint").Enabled);
             View(form).SetProperty("Commands[\"Print\"].State", "Online");
             Reader.Call(form, "mUpdateMenusTmr_Tick", null, EventArgs.Empty);
-            string output = Output(() => Click(form, "mMenuFilePrint"));
+            string output = Reader.Output(() => Click(form, "mMenuFilePrint"));
             Assert.Contains("printing of document 1 (" + Pdf + "), pages \"all\"", output);
             Reader.KeepOpen(form);
         }
@@ -401,7 +381,7 @@ namespace Tests
             MainForm form = Reader.Open(Pdf);
             AxCoPDFXCview view = View(form);
             Settings.Default.Volume = 35;
-            string output = Output(() => Click(form, "mMenuFileExit"));
+            string output = Reader.Output(() => Click(form, "mMenuFileExit"));
             Reader.Pump(300);
             Settings.Default.Reload();
             Assert.Equal(35, Settings.Default.Volume);
