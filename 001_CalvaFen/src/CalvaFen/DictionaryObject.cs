@@ -1,7 +1,8 @@
 /*
  * Parses, writes and encrypts "<< /Name value ... >>" and the stream that may follow it. Children
- * holds the names and values in turn, in file order. A stream is cut to a direct /Length when the
- * scan for "endstream" kept more, and Save writes /Length from the data it holds.
+ * holds the names and values in turn, in file order. A stream with a direct /Length is read to that
+ * length, since the scan for "endstream" may keep more, or take the last byte or two of the data for
+ * the end of line before "endstream", and Save writes /Length from the data it holds.
  */
 namespace CalvaFen
 {
@@ -89,11 +90,16 @@ namespace CalvaFen
 			long position = stream.Position;
 			if (SkipWhiteSpace(stream) == "st" && StreamObject.IsNextObject(stream))
 			{
+				// The data starts after "stream" and its end of line, CR LF or LF.
+				long start = stream.Position + (PeekString(stream, 8) == "stream\r\n" ? 8 : 7);
 				result.Stream = (StreamObject)StreamObject.GetObjectFromStream(stream);
 				NumericObject length = result["Length"] as NumericObject;
-				if (length != null && length.Value < result.Stream.Data.Length)
+				if (length != null && length.Value <= result.Stream.Data.Length + 2)
 				{
-					result.Stream.Data = result.Stream.Data.Take((int)length.Value).ToArray();
+					position = stream.Position;
+					stream.Position = start;
+					result.Stream.Data = new BinaryReader(stream).ReadBytes((int)length.Value);
+					stream.Position = position;
 				}
 			}
 			else

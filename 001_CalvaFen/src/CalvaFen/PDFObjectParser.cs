@@ -136,7 +136,7 @@ namespace CalvaFen
 			}
 			while (currentByte != 0x0D && currentByte != 0x0A);
 
-			if (stream.ReadByte() != 0x0A)
+			if (currentByte == 0x0D && stream.ReadByte() != 0x0A)
 			{
 				stream.Seek(-1, SeekOrigin.Current);
 			}
