@@ -10,11 +10,13 @@
  */
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using AcaSpeakNet;
 using AxPDFXCviewAxLib;
@@ -52,10 +54,10 @@ namespace Talsatec.BookReader
 		// Window messages shared with the companion reader, registered by RegisterMessages.
 		private static uint WM_CLAROBOOK, WM_CLAROBOOK_EX, WM_CLAROBOOK_PLAY, WM_CLAROBOOK_PLAY_EX, WM_CLAROBOOK_STOP, WM_CLAROBOOK_STOP_EX, WM_CLAROBOOK_INPLAY;
 
-		[System.Runtime.InteropServices.DllImport("user32.dll")]
+		[DllImport("user32.dll")]
 		private static extern uint RegisterWindowMessage(string lpString);
 
-		[System.Runtime.InteropServices.DllImport("user32.dll")]
+		[DllImport("user32.dll")]
 		private static extern bool PostMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
 
 		private delegate void CallUpdateUIInvoke();
@@ -90,11 +92,11 @@ namespace Talsatec.BookReader
 		private int mSentenceIndex;
 		private int mSentenceCount;
 		private int mZoomMode;
-		private System.Collections.Generic.List<TrackerHighlightAnnotation> highlightAnnotations = new System.Collections.Generic.List<TrackerHighlightAnnotation>();
+		private List<TrackerHighlightAnnotation> highlightAnnotations = new List<TrackerHighlightAnnotation>();
 		private int speakingSource;
 		private bool echoContentAvailable;
 		private string echoContent;
-		private System.Collections.Generic.Dictionary<string, PDFInstanceInfo> documentHashNameDictionary = new System.Collections.Generic.Dictionary<string, PDFInstanceInfo>();
+		private Dictionary<string, PDFInstanceInfo> documentHashNameDictionary = new Dictionary<string, PDFInstanceInfo>();
 		private bool mLoading;
 		private bool mTabbed;
 		private bool mInit;
@@ -112,7 +114,7 @@ namespace Talsatec.BookReader
 		private byte[] mUserPassword;
 		private string mFilePath;
 		private string mFilePath2;
-		private System.Collections.Generic.List<string> mTempPDFFiles = new System.Collections.Generic.List<string>();
+		private List<string> mTempPDFFiles = new List<string>();
 		private string mAnnotationsDirectory = Application.UserAppDataPath;
 		private HideFormProgress hideFormProgress;
 		private UpdateFormProgress updateFormProgress;
