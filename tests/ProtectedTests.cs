@@ -156,6 +156,20 @@ namespace Tests
         }
 
         [Fact]
+        public void TalsatecFileWithAStoredPasswordOpensReadsAndTurnsPages()
+        {
+            string path = Encrypted(Path.Combine(Path.GetTempPath(), "talsatec", "stored.pdf"), "stored key", "Standard", true);
+            Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Talsatec Software\TalsatecBook\ceb").SetValue("stored", "stored key");
+            using (MainForm form = Reader.Open(path))
+            {
+                Reader.Get<Button>(form, "mNextPageBtn").PerformClick();
+                Reader.Pump(1500);
+                string said = Reader.Output(() => { Reader.Get<Button>(form, "mPlayBtn").PerformClick(); Reader.Pump(300); });
+                Assert.Contains(": Second page.", said);
+            }
+        }
+
+        [Fact]
         public void EsdNowFileIsRefusedUnpaidAndConvertedOnceWhenPaid()
         {
             string password = "PURCHASED-ESDNOW-PASSWORD-32-BYT";

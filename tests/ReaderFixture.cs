@@ -103,7 +103,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// A key as the viewer reports it: down (256), char (258) or up (257), Ctrl held or not.
+        /// A key pressed on the viewer: down (256), char (258) or up (257), Ctrl held or not.
         /// </summary>
         public static void Key(MainForm form, int code, int msg, bool ctrl = false)
         {
@@ -113,9 +113,10 @@ namespace Tests
             byte[] state = (byte[])keyboard.GetType().GetField("key_state_table", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(keyboard);
             state[0x11] = (byte)(ctrl ? 0x80 : 0);
             AxCoPDFXCview view = Get<AxCoPDFXCview>(form, "mPdfView");
-            view.SetProperty("Notifications.Keyboard.Code", code);
-            view.SetProperty("Notifications.Keyboard.Msg", msg);
-            Call(form, "pdfMain_OnEvent", view, new _IPDFXCviewEvents_OnEventEvent(4, "Notifications.Keyboard"));
+            if (msg == 258)
+                Call(view, "OnKeyPress", new KeyPressEventArgs((char)code));
+            else
+                Call(view, msg == 256 ? "OnKeyDown" : "OnKeyUp", new KeyEventArgs((Keys)code | (ctrl ? Keys.Control : Keys.None)));
             state[0x11] = 0;
         }
 

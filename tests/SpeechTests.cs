@@ -43,9 +43,11 @@ namespace Tests
         }
 
         [Fact]
-        public void PlayReadsEachSentenceThenTheNextPageWithTextAndStops()
+        public void ANewUsersPlayReadsEachSentenceThenTheNextPageWithTextAndStops()
         {
-            using (MainForm form = Open("Emma"))
+            // No voice has been chosen yet: SAPI speaks with its own default voice.
+            Talsatec.BookReader.Properties.Settings.Default.SelectedVoiceName = "";
+            using (MainForm form = Reader.Open(Book))
             {
                 string said = Reader.Output(() => { Reader.Get<Button>(form, "mPlayBtn").PerformClick(); Reader.Pump(3000); });
                 string[] lines = said.Split('\n').Where(l => l.StartsWith("SAPI: Emma: ") && l.Trim().Length > 11).Select(l => l.Substring(12).Trim()).ToArray();

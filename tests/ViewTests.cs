@@ -393,6 +393,20 @@ namespace Tests
         }
 
         [Fact]
+        public void SettingsLeftAtTheirDefaultsSurviveARestart()
+        {
+            Settings.Default.Reset();
+            MainForm form = Reader.Open(Pdf);
+            Click(form, "mMenuViewToolbarsRotate");
+            Click(form, "mMenuFileExit");
+            Reader.Pump(300);
+            Settings.Default.Reload();
+            // The accessibility dialog parses ColourMode when it opens.
+            Assert.Equal("Windows", Settings.Default.ColourMode);
+            Assert.True(Settings.Default.RotateViewVisible);
+        }
+
+        [Fact]
         public void ErrorsAreWrittenToTheEventLog()
         {
             string dir = EventLogDir();

@@ -69,6 +69,7 @@ namespace Talsatec.BookReader
                         }
                         pdfType = PDFType.Talsatec;
                         LoadDocument(path, password, "");
+                        mHasFile = true;
                         break;
                     }
                 case PDFType.ESDNow:

@@ -75,7 +75,7 @@ namespace Talsatec.BookReader
 		private AcaSpeak mAcaSpeakEngine;
 		private SpeechLib.SpVoice mVoice;
 		private SpeechLib.ISpeechObjectTokens mInstalledVoices;
-		private int mVoiceType;
+		private int mVoiceType = 1;
 		private string mLastVoice;
 		private int mLastRate;
 		private bool mTalsatecReadChecked;

@@ -18,6 +18,15 @@ namespace Talsatec.BookReader.Properties {
             }
         }
         
+        // Under Mono, Save writes a setting that still holds its default as an empty value, so
+        // every setting is set to its own value before it is saved.
+        public override void Save() {
+            foreach (global::System.Configuration.SettingsProperty property in this.Properties) {
+                this[property.Name] = this[property.Name];
+            }
+            base.Save();
+        }
+        
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("")]
         public string EnglishUKCurrentVoice {
