@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading.Tasks;
 using CalvaFen;
 using UglyToad.PdfPig;
 using UglyToad.PdfPig.Content;
@@ -85,6 +86,19 @@ namespace Tests
 				Assert.Equal("Title (with) \\ parentheses", document.Information.Title);
 			}
 			Assert.ThrowsAny<Exception>(() => PageText(saved, "user"));
+		}
+
+		[Fact]
+		public void ParsingReachesTheEndOfAPaddedFile()
+		{
+			string path = MakePdf("128 --use-aes=y"), saved = TempFile(".pdf");
+			File.AppendAllText(path, "\0\0\0\0");
+
+			Task<PDFType> type = Task.Run(() => PDFParser.CheckPDFForType(path));
+			Assert.True(type.Wait(10000));
+			Assert.Equal(PDFType.Normal, type.Result);
+			Assert.True(Task.Run(() => PDFFile.Load(path).Decrypt("user").Encrypt("new", -3084, "Standard").Save(saved)).Wait(10000));
+			Assert.Equal(mText, PageText(saved, "new"));
 		}
 
 		[Fact]

@@ -213,6 +213,9 @@ namespace Tests
             MemoryStream output = new MemoryStream();
             BinaryUtility.Replace(new BinaryReader(new MemoryStream(b("xab"))), new BinaryWriter(output), rules);
             Assert.Equal("xX", Encoding.ASCII.GetString(output.ToArray()));
+            // A match that starts inside a broken partial match.
+            Assert.Equal("aX", Encoding.ASCII.GetString(BinaryUtility.Replace(b("aab"), b("ab"), b("X")).ToArray()));
+            Assert.Equal("xY", Encoding.ASCII.GetString(BinaryUtility.Replace(b("xxxab"), b("xxab"), b("Y")).ToArray()));
         }
 
         [Fact]

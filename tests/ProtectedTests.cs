@@ -58,6 +58,15 @@ namespace Tests
                 zip.CreateEntryFromFile(Encrypted(Path.Combine(Path.GetTempPath(), "book-part", "part1.pdf"), "book password", "Standard"), "part1.pdf");
                 zip.CreateEntryFromFile(Pdf, "part2.pdf");
             }
+            if (name.StartsWith("stored"))
+            {
+                // The same entries stored uncompressed, as zip -0 writes them.
+                string folder = Path.Combine(Path.GetTempPath(), "stored-book");
+                Directory.CreateDirectory(folder);
+                ZipFile.ExtractToDirectory(path, folder);
+                File.Delete(path);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("zip", "-0 -q -m " + path + " book.json part1.pdf part2.pdf") { UseShellExecute = false, WorkingDirectory = folder }).WaitForExit();
+            }
             return path;
         }
 
@@ -217,6 +226,7 @@ namespace Tests
 
         [Theory]
         [InlineData("valid.dpt", 30, false, null)]
+        [InlineData("stored.dpt", 30, false, null)]
         [InlineData("expired.ssp", -1, false, "The book has expired.")]
         [InlineData("refused.spf", 30, true, "The book could not be validated: ")]
         [InlineData("damaged.cpf", 30, false, "")]
@@ -236,13 +246,14 @@ namespace Tests
                 Reader.Pump(500);
                 int documents;
                 Reader.Get<AxCoPDFXCview>(form, "mPdfView").GetDocumentsCount(out documents);
-                Assert.Equal(name == "valid.dpt" ? 1 : 0, documents);
+                Assert.Equal(name.EndsWith(".dpt") ? 1 : 0, documents);
                 Assert.Equal(message == null ? 0 : 1, messages.Count);
                 Assert.True(message == null || messages[0].StartsWith(message));
-                if (name == "valid.dpt")
+                if (name.EndsWith(".dpt"))
                 {
-                    Assert.Equal("Talsatec BookReader - valid", form.Text);
-                    Assert.Equal(Path.Combine(Path.GetTempPath(), "valid", "part1.pdf"), Reader.Get<Book>(form, "currentBook").VirtPath);
+                    string title = Path.GetFileNameWithoutExtension(name);
+                    Assert.Equal("Talsatec BookReader - " + title, form.Text);
+                    Assert.Equal(Path.Combine(Path.GetTempPath(), title, "part1.pdf"), Reader.Get<Book>(form, "currentBook").VirtPath);
                 }
             }
         }

@@ -41,9 +41,9 @@ public static class BinaryUtility
 
     /// <summary>
     /// match counts the pattern bytes held back while fromEnumerator walks the pattern. A full
-    /// match yields the replacement instead of them. A mismatch re-emits the held prefix through
-    /// from.Take(match), then the current byte. Example: pattern "ab" with replacement "X" turns
-    /// input "cab" into "cX".
+    /// match yields the replacement instead of them. A mismatch re-emits the held bytes and the
+    /// current byte from the front until those left begin the pattern again, and holds them.
+    /// Example: pattern "ab" with replacement "X" turns input "cab" into "cX", and "aab" into "aX".
     /// </summary>
     public static IEnumerable<byte> Replace(IEnumerable<byte> input, IEnumerable<byte> from, IEnumerable<byte> to)
     {
@@ -71,17 +71,18 @@ public static class BinaryUtility
             }
             else
             {
-                if (match > 0)
-                {
-                    foreach (var value in from.Take(match))
-                        yield return value;
+                var held = from.Take(match).Concat(new[] { data }).ToList();
 
-                    match = 0;
-                    fromEnumerator.Reset();
-                    fromEnumerator.MoveNext();
+                while (held.Count > 0 && !held.SequenceEqual(from.Take(held.Count)))
+                {
+                    yield return held[0];
+                    held.RemoveAt(0);
                 }
 
-                yield return data;
+                match = held.Count;
+                fromEnumerator.Reset();
+                for (int i = 0; i <= match; i++)
+                    fromEnumerator.MoveNext();
             }
         }
 

@@ -33,17 +33,17 @@ namespace CalvaFen
 		public static bool IsNextObject(Stream stream)
 		{
 			byte[] buffer = new byte[5];
+			int read;
 
 			try
 			{
-				stream.Read(buffer, 0, 5);
+				read = stream.Read(buffer, 0, 5);
 			}
 			catch
 			{
 				return false;
 			}
-			// Seeks back five bytes even if fewer were read near the end of the stream.
-			stream.Seek(-5, SeekOrigin.Current);
+			stream.Seek(-read, SeekOrigin.Current);
 
 			string str = Encoding.ASCII.GetString(buffer);
 			// Five bytes are read so that "false" fits, while "true" only needs its first four.

@@ -104,16 +104,17 @@ namespace CalvaFen
 		public static bool IsNextObject(Stream stream)
 		{
 			byte[] bytes = new byte[6];
+			int read;
 
 			try
 			{
-				stream.Read(bytes, 0, 6);
+				read = stream.Read(bytes, 0, 6);
 			}
 			catch 
 			{
 				return false;
 			}
-			stream.Seek(-6, SeekOrigin.Current);
+			stream.Seek(-read, SeekOrigin.Current);
 
 			return Encoding.ASCII.GetString(bytes) == "stream";
 		}
@@ -277,27 +278,25 @@ namespace CalvaFen
 		public static bool IsNextObject(Stream stream)
 		{
 			var strBuilder = new StringBuilder();
-			int charCount;
+			long start = stream.Position;
 
 			try
 			{
 				strBuilder.Append((char)stream.ReadByte());
 				strBuilder.Append((char)stream.ReadByte());
-				charCount = 2;
 
 				while (
 						mIsNumberCharRegex.IsMatch(strBuilder.ToString()) &&
 						mIsNumberCharRegex.Match(strBuilder.ToString()).Length == strBuilder.Length)
 				{
 					strBuilder.Append((char)stream.ReadByte());
-					charCount++;
 				}
 			}
 			catch
 			{
 				return false;
 			}
-			stream.Seek(-charCount, SeekOrigin.Current);
+			stream.Position = start;
 			strBuilder.Remove(strBuilder.Length - 1, 1);
 
 			return mIsNumberCharRegex.IsMatch(strBuilder.ToString());
@@ -488,17 +487,18 @@ namespace CalvaFen
 		public static bool IsNextObject(Stream stream)
 		{
 			var buffer4 = new byte[4];
+			int read;
 
 			try
 			{
-				stream.Read(buffer4, 0, 4);
+				read = stream.Read(buffer4, 0, 4);
 			}
 			catch 
 			{
 				return false;
 			}
 
-			stream.Seek(-4, SeekOrigin.Current);
+			stream.Seek(-read, SeekOrigin.Current);
 
 			var result = Encoding.ASCII.GetString(buffer4);
 
@@ -627,17 +627,18 @@ namespace CalvaFen
 		public static bool IsNextObject(Stream stream)
 		{
 			var buffer2 = new byte[2];
+			int read;
 
 			try
 			{
-				stream.Read(buffer2, 0, 2);
+				read = stream.Read(buffer2, 0, 2);
 			}
 			catch
 			{
 				return false;
 			}
 			
-			stream.Seek(-2, SeekOrigin.Current);
+			stream.Seek(-read, SeekOrigin.Current);
 
 			if (buffer2[0] != 0x3C)
 			{

@@ -1,8 +1,8 @@
 /*
- * Tells the kinds of book file apart. A file without a PDF header is Dedidcon when its extension
- * is one of the book containers (.dpt, .ssp, .spf, .cpf). A PDF whose trailer /Encrypt has /Filter
- * /ESDNow is ESDNow; one with /Filter /Standard and the entry /Talsatec true is Talsatec; any
- * other file is Normal. Nothing yields Valletec.
+ * Tells the kinds of book file apart. A ZIP archive, or a file without a PDF header, is Dedidcon
+ * when its extension is one of the book containers (.dpt, .ssp, .spf, .cpf). A PDF whose trailer
+ * /Encrypt has /Filter /ESDNow is ESDNow; one with /Filter /Standard and the entry /Talsatec true
+ * is Talsatec; any other file is Normal. Nothing yields Valletec.
  */
 namespace CalvaFen
 {
@@ -27,7 +27,7 @@ namespace CalvaFen
 			{
 				head = head.Take(stream.Read(head, 0, head.Length)).ToArray();
 			}
-			if (head.IndexOfString("%PDF-") < 0)
+			if (head.IndexOfString("PK\x03\x04") == 0 || head.IndexOfString("%PDF-") < 0)
 			{
 				return mContainerExtensions.Contains(Path.GetExtension(path).ToLowerInvariant()) ? PDFType.Dedidcon : PDFType.Normal;
 			}
