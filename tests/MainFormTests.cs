@@ -180,13 +180,25 @@ namespace Tests
         public void I18NLooksUpWithFallbacks()
         {
             string xml = "<internationalisation defaultLanguage=\"en\"><language code=\"en\" defaultcountry=\"gb\">"
-                + "<country code=\"gb\"><item key=\"K\">colour</item></country><country code=\"us\"><item key=\"K\">color</item></country>"
-                + "</language></internationalisation>";
+                + "<country code=\"gb\"><item key=\"K\">colour</item></country><country code=\"us\"><item key=\"K\">color</item><item key=\"F.B\">Go</item></country>"
+                + "</language><language code=\"fr\"><country code=\"fr\"><item key=\"K\">couleur</item></country></language></internationalisation>";
             Func<string, I18N> load = locale => new I18N(new MemoryStream(Encoding.UTF8.GetBytes(xml)), locale);
             Assert.Equal("color", load("en-us")["K"]);
             Assert.Equal("colour", load("en-au")["K"]);
             Assert.Equal("colour", load("de-de")["K"]);
             Assert.Equal("Missing", load("en-gb")["Missing"]);
+            Assert.True(load("en-us").Contains("K"));
+            Assert.False(load("de-de").Contains("K"));
+            Assert.False(load("de").Contains("K"));
+            // fr names no default country.
+            Assert.False(load("fr-ca").Contains("K"));
+            using (Form form = new Form { Name = "F" })
+            {
+                Button button = new Button { Name = "B" };
+                form.Controls.Add(button);
+                load("en-us").Apply(form);
+                Assert.Equal("Go", button.Text);
+            }
         }
 
         [Fact]
@@ -237,6 +249,9 @@ namespace Tests
             Assert.Equal(1033, Lang.FromLCID(0x4809).LCID);
             Assert.Null(Lang.FromLCID(0x12FF));
             Assert.Equal(Lang.FromLCID(1033), Lang.FromLocale(Lang.FromLCID(1033).Locale.ToLower()));
+            int japanese = new System.Globalization.CultureInfo("ja-JP").LCID;
+            Assert.Equal(japanese, Lang.FromLanguageCode("ja").LCID);
+            Assert.Equal(japanese, Lang.FromLanguageCode("ja-JP").LCID);
         }
     }
 }

@@ -397,5 +397,12 @@ namespace Tests
                 Assert.True(Reader.Get<Timer>(form, "tmrLoad").Enabled);
             }
         }
+
+        [Fact]
+        public void DocumentInfoIsFoundByItsIdWhateverItsPathAndFlags()
+        {
+            HashSet<PDFInstanceInfo> opened = new HashSet<PDFInstanceInfo> { new PDFInstanceInfo("book.pdf", 3) };
+            Assert.Contains(new PDFInstanceInfo("copy.pdf", 3) { Modified = true, IsProtected = true }, opened);
+        }
     }
 }

@@ -9,6 +9,7 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using System.Windows.Forms;
 using System.Globalization;
@@ -128,19 +129,24 @@ namespace Talsatec.BookReader
         /// <returns>Returns true if found, false if not found.</returns>
         public bool Contains(string key)
         {
-            // Resolves the country like the indexer but has no fallback to the default language
-            // and no catch, so the locale's language must be loaded or the list index throws.
+            // Resolves the country like the indexer but has no fallback to the default language,
+            // so a locale whose language is not loaded, or a country that cannot be resolved,
+            // gives false.
             Country country;
 
             if (mLocale.Contains("-"))
             {
                 string[] loc = mLocale.Split('-');
+                if (!mLanguages.Contains(loc[0]))
+                    return false;
                 country = mLanguages[mLanguages.IndexOf(loc[0])][loc[1]];
             }
-            else
+            else if (mLanguages.Contains(mLocale))
                 country = mLanguages[mLanguages.IndexOf(mLocale)].DefaultCountry;
+            else
+                return false;
 
-            return country.Contains(key);
+            return country != null && country.Contains(key);
         }
 
         /// <summary>
@@ -162,8 +168,9 @@ namespace Talsatec.BookReader
         /// <param name="control">The control to apply the translation to.</param>
         public void Apply(Control control)
         {
-            // Uses the control's own parent as the key prefix for it and all its descendants.
-            Apply(control, true, control.Parent);
+            // Uses the control's own parent as the key prefix for it and all its descendants; a
+            // top-level form, which has no parent, is its own prefix.
+            Apply(control, true, control.Parent ?? control);
         }
 
         /// <summary>
@@ -225,8 +232,8 @@ namespace Talsatec.BookReader
                 if (control.GetType().FullName.Equals("System.Windows.Forms.MenuStrip"))
                 {
                     // Top-level menu items are translated first, then their drop-down trees
-                    // through DoToolStripItems.
-                    foreach (ToolStripMenuItem menuItem in (control as MenuStrip).Items)
+                    // through DoToolStripItems; other top-level items are passed over.
+                    foreach (ToolStripMenuItem menuItem in (control as MenuStrip).Items.OfType<ToolStripMenuItem>())
                     {
                         if (country.Contains(parent.Name + "." + menuItem.Name))
                         {

@@ -50,9 +50,9 @@ namespace Talsatec.BookReader
                 if (index < 0)
                 {
                     // Stops the fallback from recursing forever when the default country itself is
-                    // missing; the caller then gets null. With countries GB and US and default GB,
-                    // asking for AU returns GB.
-                    if (code.Equals(mDefaultCountry))
+                    // missing or not given; the caller then gets null. With countries GB and US and
+                    // default GB, asking for AU returns GB.
+                    if (code == mDefaultCountry)
                         return null;
 
                     return this[mDefaultCountry];

@@ -45,10 +45,7 @@ namespace Talsatec.BookReader
         }
         public override int GetHashCode()
         {
-            return _concretePath.GetHashCode() ^
-                _docID.GetHashCode() ^
-                _modified.GetHashCode() ^
-                _isProtected.GetHashCode();
+            return _docID.GetHashCode();
         }
 
         public string ConcretePath

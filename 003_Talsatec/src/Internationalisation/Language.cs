@@ -94,7 +94,7 @@ namespace Talsatec.Internationalisation
 											new Language("English_Caribbean", 0x2409, "en"),
 											new Language("English_Belize", 0x2809, "en-bz"),
 											new Language("English_Trinidad", 0x2C09, "en-tt"),
-											new Language("English_Indian", 0x3C09, "en-in"),
+											new Language("English_Indian", 0x4009, "en-in"),
 
 											// Estonian
 											new Language("Estonian", 0x0425, "et"),
@@ -145,7 +145,7 @@ namespace Talsatec.Internationalisation
 											new Language("Italian_Swiss", 0x0810, "it-ch"),
 
 											// Japanese
-											new Language("Japanese", 0x0411, "jp"),
+											new Language("Japanese", 0x0411, "ja"),
 
 											// Korean
 											new Language("Korean", 0x0412, "ko"),
@@ -944,7 +944,7 @@ namespace Talsatec.Internationalisation
 		{
 			get
 			{
-				// 0x3C09 is 15369. It is found by exact match, so its sublanguage is kept rather
+				// 0x4009 is 16393. It is found by exact match, so its sublanguage is kept rather
 				// than collapsed to 0x0409.
 				return mLanguages[43];
 			}
@@ -1208,8 +1208,8 @@ namespace Talsatec.Internationalisation
 		{
 			get
 			{
-				// Stored under "jp", so only codes beginning "jp" reach it through
-				// FromLanguageCode. LCID 0x0411 always finds it.
+				// Stored under "ja", so "ja" and "ja-jp" reach it through FromLanguageCode.
+				// LCID 0x0411 always finds it.
 				return mLanguages[66];
 			}
 		}
