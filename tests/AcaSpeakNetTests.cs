@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using AcaSpeakNet;
@@ -67,6 +68,27 @@ namespace Tests
             {
                 engine.SetVoice(0);
             }
+        }
+
+        // GetRef starts the engine once per domain, so the failed start is made in a domain of its
+        // own; the stand-in refuses an empty voice folder
+        [Fact]
+        public void GetRef_ThrowsWhenTheEngineFailsToStart()
+        {
+            AppDomain domain = AppDomain.CreateDomain("AcaSpeak", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                Assert.Throws<ExternalException>(() => domain.DoCallBack(StartWithoutVoiceFolder));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        static void StartWithoutVoiceFolder()
+        {
+            AcaSpeak.GetRef("", "");
         }
 
         [Fact]

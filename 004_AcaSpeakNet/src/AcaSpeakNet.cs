@@ -242,7 +242,7 @@ namespace AcaSpeakNet
         // Number of instances of the object
         static int mInstanceCount = 0;
         /// <summary>
-        /// Set by the first GetRef call and returned by every later one.
+        /// Set by the first GetRef call whose engine starts and returned by every later one.
         /// </summary>
         static AcaSpeak mInstance;
 
@@ -295,7 +295,14 @@ namespace AcaSpeakNet
         /// </summary>
         private AcaSpeak(string voiceDir, string key)
         {
-            AcaSpeak_Initialise(voiceDir, key);
+            // The finalizer ends only an engine that was handed out: one that failed to start, or
+            // whose library is missing, is neither ended later nor throws on the finalizer thread.
+            GC.SuppressFinalize(this);
+            short status = AcaSpeak_Initialise(voiceDir, key);
+            if (0 != status)
+            {
+                throw new ExternalException("AcaSpeak_Initialise failed", status);
+            }
             mVoiceCount = AcaSpeak_GetVoiceCount();
             for (int i = 0; i < mVoiceCount; ++i)
             {
@@ -314,6 +321,7 @@ namespace AcaSpeakNet
                 mEventProc = new AcaSpeak_EventProc(EventHandler);
                 AcaSpeak_SetEventListener(mEventProc);
             }
+            GC.ReRegisterForFinalize(this);
         }
 
         ~AcaSpeak()
@@ -322,14 +330,15 @@ namespace AcaSpeakNet
         }
 
         /// <summary>
-        /// Only the first call builds the engine; later calls return the same instance and ignore
-        /// their own voiceDir and key. For example, a second call with a different key still gets
-        /// the engine that was started with the first key.
+        /// Only the first call that starts the engine builds it; later calls return the same
+        /// instance and ignore their own voiceDir and key. For example, a second call with a
+        /// different key still gets the engine that was started with the first key. A call whose
+        /// engine fails to start throws, and the next call tries again.
         /// </summary>
         public static AcaSpeak GetRef(string voiceDir, string key)
         {
             ++mInstanceCount;
-            if (1 == mInstanceCount)
+            if (null == mInstance)
             {
                 mInstance = new AcaSpeak(voiceDir, key);
             }

@@ -5,7 +5,7 @@
  * writes the text to standard output as one line and then reports BEGIN, one WORD per word of the
  * text and END to the listener on a thread of its own; SaveToAudio writes a silent 16-bit mono WAV
  * whose length follows the text. Strings cross as Mono BSTRs: UTF-16 units, with their length in
- * bytes in the 4 bytes before the first unit. No key is checked.
+ * bytes in the 4 bytes before the first unit. No key is checked; an empty voice folder fails.
  */
 #include <pthread.h>
 #include <stdint.h>
@@ -176,8 +176,8 @@ static void EndUtterance(void)
     pthread_cond_broadcast(&mChanged);
 }
 
-/* Neither the voice folder nor the key is read: the voices are built in and no key is checked */
-short AcaSpeak_Initialise(const Unit *voiceDir, const Unit *key) { return 0; }
+/* The voices are built in and no key is checked; only a voice folder left empty fails, status 1 */
+short AcaSpeak_Initialise(const Unit *voiceDir, const Unit *key) { return BstrLength(voiceDir) > 0 ? 0 : 1; }
 
 void AcaSpeak_Uninit(void)
 {
