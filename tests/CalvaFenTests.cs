@@ -114,6 +114,7 @@ namespace Tests
 		[InlineData("%PDF-1.4\n1 0 obj\n<< /Filter /Standard /V 4 >>\nendobj\ntrailer\n<< /Encrypt 1 0 R >>", ".pdf", PDFType.Normal)]
 		[InlineData("%PDF-1.4\n1 0 obj\n<< /Filter /ESDNow /V 4 >>\nendobj\ntrailer\n<< /Encrypt 1 0 R >>", ".pdf", PDFType.ESDNow)]
 		[InlineData("%PDF-1.4\ntrailer\n<< /Encrypt << /Filter /Standard /Talsatec true >> >>", ".pdf", PDFType.Talsatec)]
+		[InlineData("%PDF-1.4\r\nxref\r\n0 1\r\n0000000000 65535 f\r\ntrailer\r\n<< /Encrypt << /Filter /ESDNow >> >>", ".pdf", PDFType.ESDNow)]
 		[InlineData("BOOK", ".dpt", PDFType.Dedidcon)]
 		[InlineData("BOOK", ".txt", PDFType.Normal)]
 		public void CheckPDFForTypeTellsTheTypesApart(string content, string extension, PDFType expected)
@@ -129,6 +130,9 @@ namespace Tests
 		[InlineData("<</Type/Page/Kids[ 1 0 R 2 0 R ]/Count 2>>", "<</Type /Page\n/Kids [1 0 R 2 0 R]\n/Count 2\n>>")]
 		[InlineData("<< /Length 3 /Filter /FlateDecode >>\r\nstream\r\nabc\r\nendstream", "<</Length 3\n/Filter /FlateDecode\n>>\nstream\r\nabc\r\nendstream")]
 		[InlineData("12 0 obj\n<< /A (x\\)y) /B <41> >>\nendobj", "12 0 obj\n<</A (x\\)y)\n/B <41>\n>>\nendobj\n")]
+		[InlineData("<< /A (x (y) z) >>", "<</A (x (y) z)\n>>")]
+		[InlineData("<< /B <41 42\n43> >>", "<</B <414243>\n>>")]
+		[InlineData("<< /Length 9 0 R >>\r\nstream\r\nabc\r\nendstream", "<</Length 3\n>>\nstream\r\nabc\r\nendstream")]
 		public void ObjectIsParsedAndSaved(string input, string expected)
 		{
 			MemoryStream output = new MemoryStream();
@@ -140,10 +144,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void StreamEndingAcrossTwoReadsIsFound()
+		{
+			string data = new string('x', 1018);
+			MemoryStream output = new MemoryStream();
+
+			// "endstream" starts 1019 bytes into the data, across the parser's 1024-byte reads.
+			Assert.True(Task.Run(() => PDFObject.ParseNextObject(new MemoryStream(Encoding.ASCII.GetBytes("<< /Length 9 0 R >>\nstream\n" + data + "\nendstream\n%%EOF\n"))).Save(output)).Wait(10000));
+			Assert.Equal("<</Length 1018\n>>\nstream\r\n" + data + "\r\nendstream", Encoding.ASCII.GetString(output.ToArray()));
+		}
+
+		[Fact]
 		public void IndirectObjectEncryptsWithTheKeyOfTheObject()
 		{
 			byte[] key = Enumerable.Range(1, 16).Select(i => (byte)i).ToArray();
-			IndirectObject obj = (IndirectObject)PDFObject.ParseNextObject(new MemoryStream(Encoding.ASCII.GetBytes("258 1 obj (secret) endobj")));
+			IndirectObject obj = (IndirectObject)PDFObject.ParseNextObject(new MemoryStream(Encoding.ASCII.GetBytes("258 1 obj (se\\143ret) endobj")));
 
 			obj.Encrypt(key);
 

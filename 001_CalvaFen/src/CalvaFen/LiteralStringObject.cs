@@ -97,11 +97,17 @@ namespace CalvaFen
 
 			byte curByte;
 			byte prevByte = 0x00;
+			int depth = 0;
 
-			// A ')' ends the string unless the byte before it was a backslash; a stream that ends
-			// before the closing ')' throws EndOfStreamException from ReadNextByte.
-			while ((curByte = ReadNextByte(stream)) != ')' || prevByte == '\\')
+			// A ')' ends the string unless the byte before it was a backslash or it closes an
+			// unescaped '(' inside the string; a stream that ends before the closing ')' throws
+			// EndOfStreamException from ReadNextByte.
+			while ((curByte = ReadNextByte(stream)) != ')' || prevByte == '\\' || depth-- > 0)
 			{
+				if (curByte == '(' && prevByte != '\\')
+				{
+					depth++;
+				}
 				sb.Append((char)curByte);
 				bytes.Add(curByte);
 
@@ -200,7 +206,7 @@ namespace CalvaFen
 		}
 
 		/// <summary>
-		/// Unescapes a literal string.  Does not unescape unicode.
+		/// Unescapes a literal string.
 		/// </summary>
 		public static byte[] UnEscapeByteString(byte[] str)
 		{
@@ -245,11 +251,22 @@ namespace CalvaFen
 							break;
 					}
 
-					// A pair left at zero, from \s or any other following byte, keeps both bytes
-					// unchanged.
+					// One to three octal digits stand for the byte of that value, as in \351 or \0.
+					int digits = 0;
+					while (c == 0 && digits < 3 && i + 1 + digits < str.Length && str[i + 1 + digits] >= '0' && str[i + 1 + digits] <= '7')
+					{
+						digits++;
+					}
+
+					// A pair left at zero, from \s or any other following byte but an octal digit, keeps
+					// both bytes unchanged.
 					if (c != 0)
 					{
 						str = str.Take(i).Concat(new byte[] { c }).Concat(str.Skip(i + 2)).ToArray();
+					}
+					else if (digits > 0)
+					{
+						str = str.Take(i).Concat(new byte[] { (byte)Convert.ToInt32(Encoding.ASCII.GetString(str, i + 1, digits), 8) }).Concat(str.Skip(i + 1 + digits)).ToArray();
 					}
 				}
 			}
@@ -273,9 +290,10 @@ namespace CalvaFen
 			byte[] iv = Bytes.Take(16).ToArray();
 
 			// Only a whole number of 16-byte blocks (the IV plus ciphertext) is decrypted.
-			// Otherwise Bytes stays unescaped and Value is left as it was.
+			// Otherwise Bytes is escaped again and Value is left as it was.
 			if (Bytes.Length % 16 != 0)
 			{
+				Bytes = EscapeByteString(Bytes);
 				return;
 			}
 

@@ -145,26 +145,37 @@ namespace CalvaFen
 			bytesBuffer = new byte[1024];
 			do
 			{
+				// Each read after the first starts again at the last ten bytes of the one before,
+				// so an "endstream" that straddles two reads is found whole, with its end of line.
+				if (contentBuffer.Count > 0)
+				{
+					stream.Seek(-10, SeekOrigin.Current);
+					contentBuffer.RemoveRange(contentBuffer.Count - 10, 10);
+				}
 				readLength = stream.Read(bytesBuffer, 0, 1024);
 				contentBuffer.AddRange(bytesBuffer);
 			}
-			while ((i = bytesBuffer.IndexOfString("endstream")) < 1);
+			while ((i = bytesBuffer.IndexOfString("endstream")) < 1 && readLength == 1024);
+			if (i < 1)
+			{
+				throw new EndOfStreamException();
+			}
 
 			if (bytesBuffer[i - 1] == 0x0A)
 			{
 				i--;
-			}
-			else if (bytesBuffer[i - 1] == 0x0D)
-			{
-				i--;
-				if (bytesBuffer[i - 1] == 0x0A)
+				if (i > 0 && bytesBuffer[i - 1] == 0x0D)
 				{
 					i--;
 				}
 			}
+			else if (bytesBuffer[i - 1] == 0x0D)
+			{
+				i--;
+			}
 			stream.Seek(i - readLength, SeekOrigin.Current);
 
-			contentBuffer = new List<byte>(contentBuffer.Take((((contentBuffer.Count - 1) / 1024) * 1024) + i));
+			contentBuffer = new List<byte>(contentBuffer.Take(contentBuffer.Count - 1024 + i));
 			result = new StreamObject()
 			{
 				Data = contentBuffer.ToArray()
@@ -365,11 +376,19 @@ namespace CalvaFen
 				currentByte = (byte)stream.ReadByte();
 			}
 			while (currentByte != 0x0D && currentByte != 0x0A);
+			if (currentByte == 0x0D && stream.ReadByte() != 0x0A)
+			{
+				stream.Seek(-1, SeekOrigin.Current);
+			}
 
 			strBuilder = new StringBuilder();
 			while ((currentByte = (byte)stream.ReadByte()) != 0x0D && currentByte != 0x0A)
 			{
 				strBuilder.Append((char)currentByte);
+			}
+			if (currentByte == 0x0D && stream.ReadByte() != 0x0A)
+			{
+				stream.Seek(-1, SeekOrigin.Current);
 			}
 			
 			var objectIDAndSize = strBuilder.ToString().Trim().Split(' ');
@@ -661,7 +680,10 @@ namespace CalvaFen
 			
 			while ((currentChar = (char)stream.ReadByte()) != '>')
 			{
-				strBuilder.Append(currentChar);
+				if (!char.IsWhiteSpace(currentChar))
+				{
+					strBuilder.Append(currentChar);
+				}
 			}
 			
 			if (strBuilder.Length % 2 != 0)
