@@ -486,7 +486,7 @@ namespace Tests
         {
             Exception ex = new Exception("A", new Exception("B", new Exception("C")));
             string text = (string)CallStatic("Talsatec.BookReader.Program", "ToFullDisplayString", ex);
-            Assert.StartsWith("Message: A ", text);
+            Assert.StartsWith("Message: A" + Environment.NewLine, text);
             Assert.Equal(2, text.Split(new[] { "Inner Exception Start" }, StringSplitOptions.None).Length - 1);
             Assert.True(text.IndexOf("Message: B") < text.IndexOf("Message: C"));
             Assert.Contains("Inner Exception End " + Environment.NewLine + Environment.NewLine, text);

@@ -509,18 +509,14 @@ namespace Talsatec.BookReader
                         if (e.name.EndsWith("OnStart"))
                         {
                             // A new one-shot timer is made for each editor start. After 500 ms it
-                            // turns echo on and reads the field; if that read throws,
+                            // turns echo on and reads the field; if that read fails,
                             // speakingSource is reset to 0 while echoContentAvailable stays true.
                             var timer = new System.Windows.Forms.Timer();
                             timer.Tick += (o, a) =>
                             {
                                 timer.Enabled = false;
                                 echoContentAvailable = true;
-                                try
-                                {
-                                    GetTextOfSelectedField();
-                                }
-                                catch
+                                if (!GetTextOfSelectedField())
                                 {
                                     speakingSource = 0;
                                 }
@@ -705,15 +701,15 @@ namespace Talsatec.BookReader
                             mPdfView.GetProperty("Prompts.ConfirmDropFile.FileName", out tmp);
                         }
                         catch { }
-                        string extension = Path.GetExtension(tmp as string);
+                        string extension = Path.GetExtension(tmp as string ?? string.Empty).ToLowerInvariant();
                         try
                         {
                             //To prevent the control to open the dropped file automatically
                             mPdfView.SetProperty("Prompts.ConfirmDropFile.UserChoice", "No");
                         }
                         catch { }
-                        // The comparison is ordinal and case-sensitive, so "book.pdf" is accepted
-                        // while "BOOK.PDF" is ignored.
+                        // The extension is lower-cased above, so "BOOK.PDF" is accepted like
+                        // "book.pdf".
                         if (!extension.Equals(".pdf") && !extension.Equals(".dpt") && !extension.Equals(".spf") && !extension.Equals(".ssp") && !extension.Equals(".cpf"))
                         {
                             return;
@@ -791,6 +787,7 @@ namespace Talsatec.BookReader
             if (wordCount == 0)
             {
                 mState.PDF = PDFState.PageWithNoText;
+                if (Marshal.IsComObject(wordsText)) Marshal.ReleaseComObject(wordsText);
                 return;
             }
             // The four arrays are indexed in parallel by word number; wordOffset[i] is the text
@@ -799,6 +796,9 @@ namespace Talsatec.BookReader
             var wordTextArray = new string[wordCount];
             Quad[] wordQuads = new Quad[wordCount];
             var distanceArray = new double[wordCount];
+            // measuredCount is the number of words whose distance was read; when a read fails
+            // part way, the words from it on are left out of the choice below.
+            int measuredCount = 0;
             try
             {
                 for (int i = 0; i < wordCount; i++)
@@ -829,6 +829,7 @@ namespace Talsatec.BookReader
                     wordQuads[i].Right = (int) (double) quad.GetValue(4);
                     wordQuads[i].Bottom = (int) (double) quad.GetValue(5);
                     distanceArray[i] = wordQuads[i].Distance(new Point(left, top));
+                    measuredCount = i + 1;
                     // A distance of exactly zero stops the scan early, because no later word can
                     // be closer.
                     if (distanceArray[i] == 0)
@@ -852,7 +853,7 @@ namespace Talsatec.BookReader
 
             // Strict < keeps the first of equal distances. Example: distances 5.0, 2.0, 2.0, 7.0
             // give index 1, and reading starts at that word's offset.
-            for (int i = 0; i < wordCount; i++)
+            for (int i = 0; i < measuredCount; i++)
             {
                 if (distanceArray[i] < minDistance)
                 {
@@ -863,6 +864,10 @@ namespace Talsatec.BookReader
                         break;
                     }
                 }
+            }
+            if (closestQuadIndex < 0)
+            {
+                return;
             }
             mState.StartReadingAt = wordOffset[closestQuadIndex];
             mState.ReadingStart = ReadFrom.SelectionMade;
@@ -883,6 +888,7 @@ namespace Talsatec.BookReader
                     "Documents[#" + mDocId + "].Pages[" +
                     CurrentPageIndex() + "].Text", ".SP", text, out result);
                 IPDFXCsmartp pageText = (IPDFXCsmartp) result;
+                if (pageText != null && Marshal.IsComObject(pageText)) Marshal.ReleaseComObject(pageText);
                 mState.PDF = PDFState.Normal;
                 return true;
             }

@@ -62,11 +62,13 @@ namespace Talsatec.BookReader
                             KeyInputForm form = new KeyInputForm();
                             if (form.ShowDialog(this) != DialogResult.OK)
                             {
+                                key.Close();
                                 return;
                             }
                             password = form.Password;
                             key.SetValue(Path.GetFileNameWithoutExtension(path), password);
                         }
+                        key.Close();
                         pdfType = PDFType.Talsatec;
                         LoadDocument(path, password, "");
                         mHasFile = true;
@@ -681,8 +683,9 @@ namespace Talsatec.BookReader
             //using the grayscale color matrix
             g.DrawImage(original, new Rectangle(0, 0, original.Width, original.Height),
                0, 0, original.Width, original.Height, GraphicsUnit.Pixel, attributes);
-            //dispose the Graphics object
+            //dispose the Graphics object and the image attributes
             g.Dispose();
+            attributes.Dispose();
             return newBitmap;
         }
 
@@ -710,9 +713,8 @@ namespace Talsatec.BookReader
                         Task task = new Task(() =>
                         {
                             using (Bitmap bitmap = new Bitmap(tempPath))
+                            using (Bitmap grayScaleBitmap = ConvertToGrayscale(bitmap))
                             {
-                                Bitmap grayScaleBitmap = ConvertToGrayscale(bitmap);
-
                                 ImageCodecInfo myImageCodecInfo = GetEncoder(ImageFormat.Tiff);
 
                                 EncoderParameters myEncoderParameters = new EncoderParameters(1);

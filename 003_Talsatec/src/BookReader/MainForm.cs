@@ -356,6 +356,7 @@ namespace Talsatec.BookReader
 			{
 				ErrorLogger.LogError(false, ex);
 			}
+			streamReader.Close();
 		}
 
 		private void SetLastSpeechSettings()

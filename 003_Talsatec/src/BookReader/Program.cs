@@ -157,6 +157,7 @@ namespace Talsatec.BookReader
                     // until a Deleted event for it arrives.
                     if (File.Exists(filename))
                         watcher.WaitForChanged(WatcherChangeTypes.Deleted);
+                    watcher.Dispose();
                 }
             }
 
@@ -287,8 +288,8 @@ namespace Talsatec.BookReader
         /// </summary>
         private static void WriteExceptionDetail(StringBuilder builder, Exception ex)
         {
-            builder.AppendFormat("Message: {0}", ex.Message, Environment.NewLine);
-            builder.AppendFormat(" ", Environment.NewLine);
+            builder.AppendFormat("Message: {0}{1}", ex.Message, Environment.NewLine);
+            builder.AppendFormat("{0}", Environment.NewLine);
             builder.AppendFormat("Type: {0}{1}", ex.GetType(), Environment.NewLine);
             builder.AppendFormat("HelpLink: {0}{1}", ex.HelpLink, Environment.NewLine);
             builder.AppendFormat("Source: {0}{1}", ex.Source, Environment.NewLine);
@@ -297,7 +298,7 @@ namespace Talsatec.BookReader
 
             foreach (DictionaryEntry entry in ex.Data)
             {
-                builder.AppendFormat("\t{0} : {1}", entry.Key, entry.Value);
+                builder.AppendFormat("\t{0} : {1}{2}", entry.Key, entry.Value, Environment.NewLine);
             }
             
             builder.AppendFormat("StackTrace: {0}{1}", ex.StackTrace, Environment.NewLine);
