@@ -209,18 +209,40 @@ namespace Tests
                         Assert.Equal(new[] { "Building", "Converting", "Saving", "Opening", "Building" }, titles);
                         Assert.Equal("Talsatec BookReader - esdnow-book", form.Text);
                         Assert.Equal(92, new FileInfo(stored).Length);
+
+                        // A plain document opened next saves to its own file, not over the book.
+                        byte[] bookBytes = File.ReadAllBytes(path);
+                        string plain = Reader.MakePdf("esdnow-plain.pdf", new[] { "A plain page." });
+                        Reader.Call(form, "HandleFile", plain);
+                        File.Delete(plain);
+                        Reader.Pump(500);
+                        Reader.Get<ToolStripMenuItem>(form, "mMenuFileSave").PerformClick();
+                        Assert.True(File.Exists(plain));
+                        Assert.Equal(bookBytes, File.ReadAllBytes(path));
                     }
                     using (MainForm form = Reader.Open(path))
                     {
                         Assert.True(Reader.Get<bool>(form, "mHasFile"));
                         Assert.Equal("Talsatec BookReader - esdnow-book", form.Text);
                     }
+
+                    // A purchase whose password does not open the file: the error is shown, the
+                    // progress closed, and no document opened.
+                    purchase.SetValue(null, Encoding.ASCII.GetBytes("ANOTHER-ESDNOW-PASSWORD-32-BYTES"));
+                    File.Delete(converted);
+                    File.Delete(stored);
+                    using (MainForm form = Reader.Open(path))
+                    {
+                        PumpUntil(() => messages.Count > 1);
+                        Assert.False(Reader.Get<Progress>(form, "frmProgress").Visible);
+                        Assert.False(Reader.Get<bool>(form, "mHasFile"));
+                    }
                 }
                 finally
                 {
                     purchase.SetValue(null, null);
                 }
-                Assert.Equal(new[] { "Not activated" }, messages);
+                Assert.Equal(new[] { "Not activated", "The password is wrong." }, messages);
             }
         }
 
@@ -318,8 +340,8 @@ namespace Tests
             File.WriteAllText(folder + "/annotations_" + typeof(MainForm).GetMethod("GetHashString", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { "protected-book" }) + ".fdf", "");
             output = Reader.Output(() => { Reader.Call(form, "HandleFile", book); PumpUntil(() => Reader.Get<int>(form, "mDocId") != id); Reader.Pump(500); });
             Assert.Contains("this.importAnFDF(\"" + folder + "/annotations_", output);
+            form.Dispose();
             watch.Dispose();
-            Reader.KeepOpen(form);
         }
 
         [Theory]

@@ -62,18 +62,6 @@ namespace Tests
             Get<AcaSpeakNet.AcaSpeak>(form, "mAcaSpeakEngine").EndStream -= (AcaSpeakNet.AcaSpeak.EndStreamEventHandler)Delegate.CreateDelegate(typeof(AcaSpeakNet.AcaSpeak.EndStreamEventHandler), form, "mAcaSpeakEngine_EndStream");
         }
 
-        /// <summary>
-        /// After Print a thread re-enables the item through the window every second for the
-        /// program's life, so a window that printed is hidden and kept out of the open forms that a
-        /// later Exit closes.
-        /// </summary>
-        public static void KeepOpen(MainForm form)
-        {
-            form.Hide();
-            Release(form);
-            typeof(FormCollection).GetMethod("Remove", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Application.OpenForms, new object[] { form });
-        }
-
         public static void Pump(int milliseconds)
         {
             DateTime end = DateTime.Now.AddMilliseconds(milliseconds);

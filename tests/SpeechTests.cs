@@ -142,7 +142,7 @@ namespace Tests
                 form.SetVoiceSettings("Alice", 3, false);
                 Reader.Call(form, "SpeakThis", "Faster.");
                 AcaSpeak engine = Reader.Get<AcaSpeak>(form, "mAcaSpeakEngine");
-                Assert.Equal(90, engine.Speed);   // rate 3 maps to speed 3 * 30
+                Assert.Equal(160, engine.Speed);   // rate 3 is faster than the default speed 100
                 Assert.Equal(4000, engine.Volume);
             }
         }
@@ -304,7 +304,7 @@ namespace Tests
                 Reader.Get<Button>(dialog, "btnOK").PerformClick();
                 Reader.Call(form, "SpeakThis", "Bonjour.");
                 AcaSpeak engine = Reader.Get<AcaSpeak>(form, "mAcaSpeakEngine");
-                Assert.Equal(90, engine.Speed);
+                Assert.Equal(160, engine.Speed);
                 Assert.Equal(Reader.Get<TrackBar>(form, "trbVolume").Value * 100, engine.Volume);
                 Assert.Equal("Claire", Talsatec.BookReader.Properties.Settings.Default.SelectedVoiceName);
                 Assert.Equal(ColourPickerComboBox.HighlightColours[2], Talsatec.BookReader.Properties.Settings.Default.BackgroundHighlightColour);

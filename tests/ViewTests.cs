@@ -236,15 +236,24 @@ namespace Tests
         [Fact]
         public void PrintPrintsTheWholeUnprotectedDocument()
         {
-            MainForm form = Reader.Open(Pdf);
-            View(form).SetProperty("Commands[\"Print\"].State", "Offline");
-            Reader.Call(form, "mUpdateMenusTmr_Tick", null, EventArgs.Empty);
-            Assert.False(Reader.Get<ToolStripMenuItem>(form, "mMenuFilePrint").Enabled);
-            View(form).SetProperty("Commands[\"Print\"].State", "Online");
-            Reader.Call(form, "mUpdateMenusTmr_Tick", null, EventArgs.Empty);
-            string output = Reader.Output(() => Click(form, "mMenuFilePrint"));
-            Assert.Contains("printing of document 1 (" + Pdf + "), pages \"all\"", output);
-            Reader.KeepOpen(form);
+            using (MainForm form = Reader.Open(Pdf))
+            {
+                View(form).SetProperty("Commands[\"Print\"].State", "Offline");
+                Reader.Call(form, "mUpdateMenusTmr_Tick", null, EventArgs.Empty);
+                Assert.False(Reader.Get<ToolStripMenuItem>(form, "mMenuFilePrint").Enabled);
+                View(form).SetProperty("Commands[\"Print\"].State", "Online");
+                Reader.Call(form, "mUpdateMenusTmr_Tick", null, EventArgs.Empty);
+                string output = Reader.Output(() => Click(form, "mMenuFilePrint"));
+                Assert.Contains("printing of document 1 (" + Pdf + "), pages \"all\"", output);
+                // Once printed, nothing goes on enabling Print behind the viewer's state.
+                Reader.Pump(300);
+                Reader.Get<Timer>(form, "mUpdateMenusTmr").Stop();
+                Reader.Get<Timer>(form, "tmrUI").Stop();
+                View(form).SetProperty("Commands[\"Print\"].State", "Offline");
+                Reader.Call(form, "mUpdateMenusTmr_Tick", null, EventArgs.Empty);
+                Reader.Pump(1500);
+                Assert.False(Reader.Get<ToolStripMenuItem>(form, "mMenuFilePrint").Enabled);
+            }
         }
 
         [Fact]

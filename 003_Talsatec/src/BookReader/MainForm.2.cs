@@ -302,7 +302,8 @@ namespace Talsatec.BookReader
                             if (t < ch.Length)
                             {
                                 // Advances t to the next separator, or stops at the last
-                                // character.
+                                // character. The word taken ends before that separator, or
+                                // with that last character.
                                 while (!Char.IsSeparator(ch[t]))
                                 {
                                     if (t == ch.Length - 1)
@@ -310,7 +311,7 @@ namespace Talsatec.BookReader
                                     t++;
                                 }
                             }
-                            string x = text.Substring(i, t);
+                            string x = text.Substring(i, Char.IsSeparator(ch[t]) ? t - i : t - i + 1);
 
                             foreach (string s in mWordsStartingWithCapitals)
                             {

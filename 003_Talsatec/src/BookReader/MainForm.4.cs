@@ -224,8 +224,9 @@ namespace Talsatec.BookReader
                 }
                 catch { }
 
-                // The viewer reports the Modified property as an int, where 1 means modified.
-                currentDocInfo.Modified = (int)shouldSaveResult == 1;
+                // The viewer reports the Modified property as an int, where 1 means modified. A
+                // failed read leaves null, which counts as not modified.
+                currentDocInfo.Modified = Convert.ToInt32(shouldSaveResult) == 1;
 
 
                 // Writes the updated record back under the key whose value equals the collected

@@ -188,6 +188,12 @@ namespace Talsatec.BookReader
                                         bwd.RunWorkerCompleted += new RunWorkerCompletedEventHandler((sender, args) =>
                                         {
                                             CalvaFen.PDFFile.TaskProgress -= new EventHandler<CalvaFen.TaskEventArgs>(PDFFile_TaskProgress);
+                                            if (args.Error != null)
+                                            {
+                                                frmProgress.Hide();
+                                                ErrorLogger.LogError(true, args.Error);
+                                                return;
+                                            }
                                             LoadFile();
                                         });
                                         bwd.RunWorkerAsync();
@@ -230,21 +236,21 @@ namespace Talsatec.BookReader
 
                             updateFormProgress = new UpdateFormProgress(UpdateFormProgressHandler);
 
-                            currentBook = BookReader.OpenProtectedFile(path);
-
                             bwd.RunWorkerCompleted += new RunWorkerCompletedEventHandler((senderCompleted, argsCompleted) =>
                             {
                                 BookReader.BookProgressCall -= new BookProgress(BookReader_BookProgressCall);
                                 BookReader.BookValidationErrorCall -= new BookValidationError(BookReader_BookValidationErrorCall);
                                 frmProgress.UpdateProgress(0);
                                 frmProgress.Hide();
-                                if (currentBook.Valid)
+                                if (argsCompleted.Error == null && currentBook.Valid)
                                 {
                                     pdfType = PDFType.Dedidcon;
                                     LoadDocument(currentBook.VirtPath, currentBook.UserPassword, "");
                                     mHasFile = true;
                                 }
                             });
+
+                            currentBook = BookReader.OpenProtectedFile(path);
                         });
                         bwd.RunWorkerAsync();
 

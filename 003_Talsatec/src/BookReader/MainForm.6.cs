@@ -847,16 +847,13 @@ namespace Talsatec.BookReader
                 mPdfView.SetProperty("General.DenyAllPrintOperations", 0);
                 new Thread(() =>
                 {
-                    while (true)
-                    {
-                        this.Invoke((ThreadStart)(() => mMenuFilePrint.Enabled = true));
-                        Thread.Sleep(1000);
-                    }
+                    this.Invoke((ThreadStart)(() => mMenuFilePrint.Enabled = true));
                 })
                 { IsBackground = true }.Start();
                 // A protected document prints only the current page, with markups, notes and
                 // pop-ups, in greyscale and as images. Both the image and gradient resolution are
-                // set to 100, and print denial is switched back on once PrintDocument returns.
+                // set to 100, and print denial is switched back on once PrintDocument returns or
+                // fails.
                 if (mProtected)
                 {
                     mPdfView.SetProperty("General.DenyAllPrintOperations", 0);
@@ -882,6 +879,10 @@ namespace Talsatec.BookReader
             {
                 // COM failures are turned into a readable reason through the viewer and written to
                 // the console. The user sees no message.
+                if (mProtected)
+                {
+                    mPdfView.SetProperty("General.DenyAllPrintOperations", 1);
+                }
                 string lError = string.Empty;
                 mPdfView.GetTextFromResult(lErr.ErrorCode, out lError);
                 Console.WriteLine("Reason: {0}", lError);
@@ -1249,9 +1250,10 @@ namespace Talsatec.BookReader
 
             try
             {
-                // Saves to the current mFilePath. A failed save is ignored without telling the
-                // user.
-                mPdfView.SaveDocument(0, mFilePath, 0, 2);
+                // Saves the active document to its own file. mFilePath is not used: it holds the
+                // path of a protected document (ESDNow, or a refused Save As), never of this one.
+                // A failed save is ignored without telling the user.
+                mPdfView.SaveDocument(0, null, 0, 2);
             }
             catch
             {

@@ -1161,16 +1161,17 @@ namespace Talsatec.BookReader
 			{
 				this.mAcaSpeakEngine.SetVoice((string)this.acapelaVoice);
 				// Acapela volume is the slider value times 100, and speed is derived from the SAPI
-				// rate. Rate -5 gives 15, rate 3 gives 90, and rate 0 keeps 100.
+				// rate as SAPI paces it, a third as fast at -10 and three times as fast at 10.
+				// Rate -10 gives 30, rate 3 gives 160, rate 10 gives 300, and rate 0 keeps 100.
 				this.mAcaSpeakEngine.Volume = this.trbVolume.Value * 100;
 				int num = 100;
 				if (this.mVoice.Rate < 0)
 				{
-					num = Math.Abs(this.mVoice.Rate) * 3;
+					num = 100 - Math.Abs(this.mVoice.Rate) * 7;
 				}
 				else if (this.mVoice.Rate > 0)
 				{
-					num = this.mVoice.Rate * 30;
+					num = 100 + this.mVoice.Rate * 20;
 				}
 				this.mAcaSpeakEngine.Speed = num;
 				this.mAcaSpeakEngine.Speak(textToSpeak);
