@@ -337,6 +337,44 @@ namespace Tests
             }
         }
 
+        [Theory]
+        [InlineData(CloseReason.UserClosing, true)]
+        [InlineData(CloseReason.FormOwnerClosing, false)]
+        [InlineData(CloseReason.WindowsShutDown, false)]
+        public void TheSpeechDialogVetoesOnlyTheUsersOwnClose(CloseReason reason, bool vetoed)
+        {
+            using (MainForm form = Open("Emma"))
+            {
+                FormClosingEventArgs closing = new FormClosingEventArgs(reason, false);
+                typeof(Form).GetMethod("OnFormClosing", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ShowSpeechDialog(form), new object[] { closing });
+                Assert.Equal(vetoed, closing.Cancel);
+            }
+        }
+
+        [Fact]
+        public void TheSpeechDialogNamesTheLanguageOfAHexLanguageCode()
+        {
+            const string token = @"SOFTWARE\Microsoft\Speech\Voices\Tokens\StandInAstrid";
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(token))
+            using (Microsoft.Win32.RegistryKey attributes = key.CreateSubKey("Attributes"))
+            {
+                key.SetValue("", "Astrid");
+                attributes.SetValue("Name", "Astrid");
+                attributes.SetValue("Language", "41D");   // Swedish, as SAPI writes it
+            }
+            try
+            {
+                using (MainForm form = Open("Emma"))
+                {
+                    Assert.Contains("Astrid - Swedish (Sweden)", Reader.Get<ComboBox>(ShowSpeechDialog(form), "cboVoice").Items.Cast<string>());
+                }
+            }
+            finally
+            {
+                Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(token);
+            }
+        }
+
         [Fact]
         public void TalsatecReadSettingsComeFromItsIniFile()
         {

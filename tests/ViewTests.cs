@@ -294,6 +294,31 @@ namespace Tests
         }
 
         [Fact]
+        public void ACancelledColourPickKeepsTheSavedCustomColour()
+        {
+            Settings.Default.BackgroundColourIdx = AccessibilitySettingsDialog.ButtonColors.Length + 1;   // the custom entry
+            Settings.Default.Save();
+            using (MainForm form = Reader.Open(Pdf))
+            {
+                Exception error = null;
+                int kept = -1;
+                WhileModal(() =>
+                {
+                    AccessibilitySettingsDialog dialog = Application.OpenForms.OfType<AccessibilitySettingsDialog>().Single();
+                    ComboBox box = Reader.Get<ComboBox>(dialog, "mPageBackgroundCbo");
+                    WhileModal(() => Application.OpenForms.Cast<Form>().Single(f => f.Modal && f != dialog).DialogResult = DialogResult.Cancel);
+                    error = Record.Exception(() => box.SelectedIndex = AccessibilitySettingsDialog.ButtonColors.Length);   // "More colours...", then Cancel
+                    kept = box.SelectedIndex;
+                    Reader.Get<Button>(dialog, "mOkBtn").PerformClick();
+                });
+                Click(form, "mMenuOptionsAccessibility");
+                Assert.Null(error);
+                Assert.Equal(AccessibilitySettingsDialog.ButtonColors.Length + 1, kept);
+                Assert.Equal(AccessibilitySettingsDialog.ButtonColors.Length + 1, Settings.Default.BackgroundColourIdx);
+            }
+        }
+
+        [Fact]
         public void F13WritesTheHighlightsXmlFile()
         {
             string file = Path.Combine(Path.GetTempPath(), "br-highlights.xml");

@@ -292,9 +292,12 @@ namespace Talsatec.BookReader
                         // stores index 41 with the picked colour.
                         cbo.SelectedIndex = cbo.Items.Count - 1;
                         colour = dlg.Color;
+                        dlg.Dispose();
                     }
                     else
                     {
+                        dlg.Dispose();
+
                         // User cancelled the color dialog box
                         if (Equals(cbo, this.mPageBackgroundCbo))
                         {
@@ -458,12 +461,19 @@ namespace Talsatec.BookReader
             }
 
 
-            // Setting SelectedIndex raises the selection handler, which writes the same index back
-            // and refreshes the stored colour. A saved index outside the list, such as 41 when
-            // this new dialog has no custom item yet, throws and is swallowed, leaving that box
+            // A saved index past "More colours..." is the custom entry (41), which this new dialog
+            // adds first so that it can be selected and shows the saved custom colour.
+            // Setting SelectedIndex raises the selection handler, which writes the same palette
+            // index back and refreshes the stored colour, and leaves the custom entry's colour as
+            // saved. Any other index outside the list throws and is swallowed, leaving that box
             // with no selection.
             try
             {
+                if (Properties.Settings.Default.BackgroundColourIdx > AccessibilitySettingsDialog.ButtonColors.Length)
+                {
+                    this.mPageBackgroundCbo.Items.Add(999);
+                }
+
                 this.mPageBackgroundCbo.SelectedIndex = Properties.Settings.Default.BackgroundColourIdx;
             }
             catch
@@ -472,6 +482,11 @@ namespace Talsatec.BookReader
 
             try
             {
+                if (Properties.Settings.Default.TextColourIdx > AccessibilitySettingsDialog.ButtonColors.Length)
+                {
+                    this.mTextColourCbo.Items.Add(999);
+                }
+
                 this.mTextColourCbo.SelectedIndex = Properties.Settings.Default.TextColourIdx;
             }
             catch
@@ -480,6 +495,11 @@ namespace Talsatec.BookReader
 
             try
             {
+                if (Properties.Settings.Default.FillColourIdx > AccessibilitySettingsDialog.ButtonColors.Length)
+                {
+                    this.mFillColourCbo.Items.Add(999);
+                }
+
                 this.mFillColourCbo.SelectedIndex = Properties.Settings.Default.FillColourIdx;
             }
             catch
@@ -488,6 +508,11 @@ namespace Talsatec.BookReader
 
             try
             {
+                if (Properties.Settings.Default.StrokeColourIdx > AccessibilitySettingsDialog.ButtonColors.Length)
+                {
+                    this.mStrokeColourCbo.Items.Add(999);
+                }
+
                 this.mStrokeColourCbo.SelectedIndex = Properties.Settings.Default.StrokeColourIdx;
             }
             catch

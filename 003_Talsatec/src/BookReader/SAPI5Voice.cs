@@ -72,6 +72,8 @@ namespace Talsatec.BookReader
             
             // GetDescription with 0 asks for the description in the default locale.
             RunOnVoiceThread(() => mName = voice.GetDescription(0));
+            // Each wrapper speaks through its own SAPI voice object set to this token.
+            RunOnVoiceThread(() => { mVoice = new SpVoiceClass(); mVoice.Voice = voice; });
             mIndex = index;
         }
 
@@ -204,12 +206,12 @@ namespace Talsatec.BookReader
             try
             {
                 // SVSFIsXML makes SAPI read XML tags in the text as speech markup; any exception
-                // thrown by Speak is swallowed.
+                // thrown by Speak is passed on to the caller.
                 mVoice.Speak(text, SpeechVoiceSpeakFlags.SVSFlagsAsync | SpeechVoiceSpeakFlags.SVSFIsXML); //Speak Async
             }
             catch
             {
-                //Something bad happened
+                throw;
             }
             
         }

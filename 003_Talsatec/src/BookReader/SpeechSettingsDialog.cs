@@ -4,9 +4,9 @@
  * per secondary language. A static list of VoiceLanguageEntry objects, built once from both voice
  * sources, is shared by every dialog instance and by VoiceLanguageEntries. Each Show or ShowDialog
  * first resets the controls from Properties.Settings.Default. OK copies values into settings and
- * raises events so the host can apply them, while Cancel or closing reverts the controls. Closing
- * is always cancelled and the form hidden, so one instance and its filled controls are reused, and
- * Load runs only on its first show.
+ * raises events so the host can apply them, while Cancel or closing reverts the controls. The
+ * user's own close is cancelled and the form hidden, so one instance and its filled controls are
+ * reused, and Load runs only on its first show.
  */
 using AcaSpeakNet;
 using Newtonsoft.Json;
@@ -358,12 +358,12 @@ namespace Talsatec.BookReader
             {
                 string tmp = spObjTok.GetAttribute("Name");
 
-                int langID = Convert.ToInt32(spObjTok.GetAttribute("Language"), 16);
+                int langID = Convert.ToInt32(spObjTok.GetAttribute("Language").Split(';')[0], 16);
 
                 // A token Id is a full registry path; removing the hive prefix leaves a subkey
-                // path that Registry.LocalMachine can open.
-                string key = spObjTok.Id.Replace(@"HKEY_LOCAL_MACHINE\", string.Empty);
-                Microsoft.Win32.RegistryKey r = Microsoft.Win32.Registry.LocalMachine;
+                // path that the hive's own key can open.
+                string key = spObjTok.Id.Replace(@"HKEY_LOCAL_MACHINE\", string.Empty).Replace(@"HKEY_CURRENT_USER\", string.Empty);
+                Microsoft.Win32.RegistryKey r = spObjTok.Id.StartsWith(@"HKEY_CURRENT_USER\") ? Microsoft.Win32.Registry.CurrentUser : Microsoft.Win32.Registry.LocalMachine;
                 Microsoft.Win32.RegistryKey rk = r.OpenSubKey(key);
                 try
                 {
@@ -373,6 +373,7 @@ namespace Talsatec.BookReader
                     if (rk.GetValue("Language") == null)
                     {
                         key = key + @"\Attributes";
+                        rk.Dispose();
                         rk = r.OpenSubKey(key);
                         string tmpLanguage = rk.GetValue("Language").ToString();
 
@@ -386,11 +387,9 @@ namespace Talsatec.BookReader
                         int number;
                         try
                         {
-                            // The text is parsed as decimal and its digits read again as
-                            // hexadecimal, so "409" becomes 1033; text with hex letters fails
-                            // int.Parse and falls back to 0.
-                            number = int.Parse(tmpLanguage);
-                            number = Convert.ToInt32(number.ToString(), 16);
+                            // The text is hexadecimal, so "409" becomes 1033 and "41D" 1053;
+                            // text that is not falls back to 0.
+                            number = Convert.ToInt32(tmpLanguage, 16);
                         }
                         catch
                         {
@@ -540,8 +539,9 @@ namespace Talsatec.BookReader
                 // The " - Talsatec" suffix is removed so these names match the saved name and the
                 // names used by AcaSpeak voices.
                 speechVoiceName = speechVoiceName.Replace(" - Talsatec", "");
-                // The SAPI Language attribute is hexadecimal, so "409" gives 1033.
-                int speechLocaleID = Convert.ToInt32(spObjTok.GetAttribute("Language"), 16);
+                // The SAPI Language attribute is hexadecimal, so "409" gives 1033; of a list such as
+                // "409;9" the first is used.
+                int speechLocaleID = Convert.ToInt32(spObjTok.GetAttribute("Language").Split(';')[0], 16);
                 bool speechIsSelectedVoice = false;
                 if (speechVoiceName.Equals(Properties.Settings.Default.SelectedVoiceName) || Properties.Settings.Default.SelectedVoiceName.StartsWith(speechVoiceName))
                 {
@@ -847,9 +847,9 @@ namespace Talsatec.BookReader
             {
 
             }
-            // Closing is always cancelled so the dialog is only ever hidden and keeps its filled
-            // controls and handlers.
-            e.Cancel = true;
+            // The user's own close is cancelled so the dialog is only hidden and keeps its filled
+            // controls and handlers; closing with the owner, the application or Windows goes on.
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
             this.Hide();
         }
 
