@@ -366,7 +366,9 @@ namespace Tests
             {
                 using (MainForm form = Open("Emma"))
                 {
-                    Assert.Contains("Astrid - Swedish (Sweden)", Reader.Get<ComboBox>(ShowSpeechDialog(form), "cboVoice").Items.Cast<string>());
+                    Form dialog = ShowSpeechDialog(form);
+                    Assert.Contains("Astrid - Swedish (Sweden)", Reader.Get<ComboBox>(dialog, "cboVoice").Items.Cast<string>());
+                    Reader.Get<Button>(dialog, "btnCancel").PerformClick();
                 }
             }
             finally
