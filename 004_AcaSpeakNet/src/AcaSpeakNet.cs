@@ -141,7 +141,7 @@ namespace AcaSpeakNet
         /// and frees it.
         /// </summary>
         [DllImport("AcaSpeak.dll", CallingConvention = CallingConvention.StdCall)]
-        private static extern short AcaSpeak_Initialise([MarshalAs(UnmanagedType.BStr)] string welderiaDir, [MarshalAs(UnmanagedType.BStr)] string key);
+        private static extern short AcaSpeak_Initialise([MarshalAs(UnmanagedType.BStr)] string voiceDir, [MarshalAs(UnmanagedType.BStr)] string key);
 
         [DllImport("AcaSpeak.dll", CallingConvention = CallingConvention.StdCall)]
         private static extern void AcaSpeak_Uninit();
