@@ -1,7 +1,7 @@
 /*
- * The parts of the speech control's interop that interop.cs refers to but does not declare: the
- * event interface implemented by the provider and the control class, the coclass interface, the
- * provider's explicit events and its clean-up, and the control class's events.
+ * The speech control's events on the .NET side: the event interface implemented by the provider and
+ * the control class, the coclass interface, the provider's explicit events and its clean-up, and
+ * the control class's events.
  */
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
