@@ -396,7 +396,7 @@ namespace CalvaFen
 			{
 				return null;
 			}
-			var result = new XRefObject() { mGenerationId = int.Parse(objectIDAndSize[0]) };
+			var result = new XRefObject() { mFirstObjectId = int.Parse(objectIDAndSize[0]) };
 			var size = int.Parse(objectIDAndSize[1]);
 			if (size < 0 || size > (stream.Length - stream.Position) / 20)
 			{
@@ -429,14 +429,14 @@ namespace CalvaFen
 		{
 		}
 
-		private int mGenerationId;
+		private int mFirstObjectId;
 
 		public override void Save(Stream stream)
 		{
 			LastWriteOffset = stream.Position;
 			stream.Write(Encoding.GetEncoding(1252).GetBytes("xref\n"), 0, 5);
 
-			var str = mGenerationId.ToString() + " " + Items.Length.ToString() + "\n";
+			var str = mFirstObjectId.ToString() + " " + Items.Length.ToString() + "\n";
 			stream.Write(Encoding.GetEncoding(1252).GetBytes(str), 0, str.Length);
 				
 			for (int i = 0, cnt = Items.Length; i < cnt; i++)
