@@ -575,27 +575,27 @@ namespace CalvaFen
 			// Skip "/" character.
 			stream.ReadByte();
 
-			var strBuilder = "";
+			var name = "";
 			var result = new NameObject();
 
 			do
 			{
-				strBuilder += (char)stream.ReadByte();
+				name += (char)stream.ReadByte();
 			}
-			while (!strBuilder.EndsWith("[")
-					&& !strBuilder.EndsWith("]")
-					&& !strBuilder.EndsWith("<")
-					&& !strBuilder.EndsWith(">")
-					&& !strBuilder.EndsWith(" ")
-					&& !strBuilder.EndsWith("/")
-					&& !strBuilder.EndsWith("(")
-					&& !strBuilder.EndsWith(")")
-					&& !strBuilder.EndsWith("\r")
-					&& !strBuilder.EndsWith("\n"));
+			while (!name.EndsWith("[")
+					&& !name.EndsWith("]")
+					&& !name.EndsWith("<")
+					&& !name.EndsWith(">")
+					&& !name.EndsWith(" ")
+					&& !name.EndsWith("/")
+					&& !name.EndsWith("(")
+					&& !name.EndsWith(")")
+					&& !name.EndsWith("\r")
+					&& !name.EndsWith("\n"));
 
 			stream.Seek(-1, SeekOrigin.Current);
 
-			result.Name = strBuilder.Substring(0, strBuilder.Length - 1);
+			result.Name = name.Substring(0, name.Length - 1);
 
 			return result;
 		}
