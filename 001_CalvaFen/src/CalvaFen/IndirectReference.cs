@@ -101,7 +101,7 @@ namespace CalvaFen
 			char curChar;
 			StringBuilder sb = new StringBuilder();
 
-			while (mReferenceRegex.IsMatch(((char)(curChar = (char)stream.ReadByte())).ToString()))
+			while (mReferenceRegex.IsMatch((curChar = (char)stream.ReadByte()).ToString()))
 			{
 				sb.Append(curChar);
 

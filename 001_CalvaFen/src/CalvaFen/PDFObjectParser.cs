@@ -327,9 +327,7 @@ namespace CalvaFen
 
 			stream.Seek(-1, SeekOrigin.Current);
 
-			NumericObject result = new NumericObject() { Value= double.Parse(match.Value, CultureInfo.InvariantCulture.NumberFormat) };
-			
-			return result;
+			return new NumericObject() { Value= double.Parse(match.Value, CultureInfo.InvariantCulture.NumberFormat) };
 		}
 
 		#endregion
@@ -519,9 +517,7 @@ namespace CalvaFen
 
 			stream.Seek(-read, SeekOrigin.Current);
 
-			var result = Encoding.ASCII.GetString(buffer4);
-
-			return result.Equals("null");
+			return Encoding.ASCII.GetString(buffer4).Equals("null");
 		}
 
 		public static PDFObject GetObjectFromStream(Stream stream)
@@ -529,9 +525,7 @@ namespace CalvaFen
 			var buffer4 = new byte[4];
 			stream.Read(buffer4, 0, 4);
 
-			var result = Encoding.ASCII.GetString(buffer4);
-
-			return result.Equals("null") ? new NullObject() : null;
+			return Encoding.ASCII.GetString(buffer4).Equals("null") ? new NullObject() : null;
 		}
 
 		#endregion
@@ -565,9 +559,7 @@ namespace CalvaFen
 			
 			stream.Seek(-1, SeekOrigin.Current);
 
-			var result = Encoding.ASCII.GetString(slashBytes);
-
-			return result == "/";
+			return Encoding.ASCII.GetString(slashBytes) == "/";
 		}
 
 		public static PDFObject GetObjectFromStream(Stream stream)
