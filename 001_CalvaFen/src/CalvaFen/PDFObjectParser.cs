@@ -327,9 +327,7 @@ namespace CalvaFen
 
 			stream.Seek(-1, SeekOrigin.Current);
 
-			NumericObject result = new NumericObject() { Value= double.Parse(match.Value, CultureInfo.InvariantCulture.NumberFormat) };
-			
-			return result;
+			return new NumericObject() { Value= double.Parse(match.Value, CultureInfo.InvariantCulture.NumberFormat) };
 		}
 
 		#endregion
@@ -396,7 +394,7 @@ namespace CalvaFen
 			{
 				return null;
 			}
-			var result = new XRefObject() { mGenerationId = int.Parse(objectIDAndSize[0]) };
+			var result = new XRefObject() { mFirstObjectId = int.Parse(objectIDAndSize[0]) };
 			var size = int.Parse(objectIDAndSize[1]);
 			if (size < 0 || size > (stream.Length - stream.Position) / 20)
 			{
@@ -429,14 +427,14 @@ namespace CalvaFen
 		{
 		}
 
-		private int mGenerationId;
+		private int mFirstObjectId;
 
 		public override void Save(Stream stream)
 		{
 			LastWriteOffset = stream.Position;
 			stream.Write(Encoding.GetEncoding(1252).GetBytes("xref\n"), 0, 5);
 
-			var str = mGenerationId.ToString() + " " + Items.Length.ToString() + "\n";
+			var str = mFirstObjectId.ToString() + " " + Items.Length.ToString() + "\n";
 			stream.Write(Encoding.GetEncoding(1252).GetBytes(str), 0, str.Length);
 				
 			for (int i = 0, cnt = Items.Length; i < cnt; i++)
@@ -519,9 +517,7 @@ namespace CalvaFen
 
 			stream.Seek(-read, SeekOrigin.Current);
 
-			var result = Encoding.ASCII.GetString(buffer4);
-
-			return result.Equals("null");
+			return Encoding.ASCII.GetString(buffer4).Equals("null");
 		}
 
 		public static PDFObject GetObjectFromStream(Stream stream)
@@ -529,9 +525,7 @@ namespace CalvaFen
 			var buffer4 = new byte[4];
 			stream.Read(buffer4, 0, 4);
 
-			var result = Encoding.ASCII.GetString(buffer4);
-
-			return result.Equals("null") ? new NullObject() : null;
+			return Encoding.ASCII.GetString(buffer4).Equals("null") ? new NullObject() : null;
 		}
 
 		#endregion
@@ -565,9 +559,7 @@ namespace CalvaFen
 			
 			stream.Seek(-1, SeekOrigin.Current);
 
-			var result = Encoding.ASCII.GetString(slashBytes);
-
-			return result == "/";
+			return Encoding.ASCII.GetString(slashBytes) == "/";
 		}
 
 		public static PDFObject GetObjectFromStream(Stream stream)
@@ -575,27 +567,27 @@ namespace CalvaFen
 			// Skip "/" character.
 			stream.ReadByte();
 
-			var strBuilder = "";
+			var name = "";
 			var result = new NameObject();
 
 			do
 			{
-				strBuilder += (char)stream.ReadByte();
+				name += (char)stream.ReadByte();
 			}
-			while (!strBuilder.EndsWith("[")
-					&& !strBuilder.EndsWith("]")
-					&& !strBuilder.EndsWith("<")
-					&& !strBuilder.EndsWith(">")
-					&& !strBuilder.EndsWith(" ")
-					&& !strBuilder.EndsWith("/")
-					&& !strBuilder.EndsWith("(")
-					&& !strBuilder.EndsWith(")")
-					&& !strBuilder.EndsWith("\r")
-					&& !strBuilder.EndsWith("\n"));
+			while (!name.EndsWith("[")
+					&& !name.EndsWith("]")
+					&& !name.EndsWith("<")
+					&& !name.EndsWith(">")
+					&& !name.EndsWith(" ")
+					&& !name.EndsWith("/")
+					&& !name.EndsWith("(")
+					&& !name.EndsWith(")")
+					&& !name.EndsWith("\r")
+					&& !name.EndsWith("\n"));
 
 			stream.Seek(-1, SeekOrigin.Current);
 
-			result.Name = strBuilder.Substring(0, strBuilder.Length - 1);
+			result.Name = name.Substring(0, name.Length - 1);
 
 			return result;
 		}
