@@ -93,36 +93,37 @@ namespace DradeRex
         }
 
         /// <summary>
-        /// Offsets and length are passed through as ints exactly as the engine supplies them.
+        /// The word position and byte count are passed through as ints exactly as the engine supplies
+        /// them.
         /// </summary>
-        public void WordPosition(int lByteOffset, int lByteLength, int lTextId)
+        public void WordPosition(int lTextId, int lWordPos, int lByteCount)
         {
             if (m_WordPositionDelegate != null)
             {
-                m_WordPositionDelegate(lByteOffset, lByteLength, lTextId);
+                m_WordPositionDelegate(lTextId, lWordPos, lByteCount);
             }
         }
 
         /// <summary>
         /// The seven values reach the delegate in the same order as they arrive from the engine.
         /// </summary>
-        public void Phoneme(int lDurationMS, short sID, short sTargetPos1, short sTargetPos2, short sTargetPos3, int lStartByteOffset, int lTextId)
+        public void Phoneme(int lTextId, short sEnginePhoneme1, short sEnginePhoneme2, short sIPAPhoneme1, short sIPAPhoneme2, int lDuration, int lByteCount)
         {
             if (m_PhonemeDelegate != null)
             {
-                m_PhonemeDelegate(lDurationMS, sID, sTargetPos1, sTargetPos2, sTargetPos3, lStartByteOffset, lTextId);
+                m_PhonemeDelegate(lTextId, sEnginePhoneme1, sEnginePhoneme2, sIPAPhoneme1, sIPAPhoneme2, lDuration, lByteCount);
             }
         }
 
         /// <summary>
-        /// lAddr and lSize are plain ints handed straight to the delegate; this method does not
+        /// lDataCount and lDataSize are plain ints handed straight to the delegate; this method does not
         /// read any memory.
         /// </summary>
-        public void AudioData(int lAddr, int lSize, int lTextId)
+        public void AudioData(int lTextId, int lDataCount, int lDataSize)
         {
             if (m_AudioDataDelegate != null)
             {
-                m_AudioDataDelegate(lAddr, lSize, lTextId);
+                m_AudioDataDelegate(lTextId, lDataCount, lDataSize);
             }
         }
 
@@ -138,14 +139,13 @@ namespace DradeRex
         }
 
         /// <summary>
-        /// Same pass-through pattern as Phoneme but with four target positions and a differently
-        /// named phoneme value.
+        /// Same pass-through pattern as Phoneme but with four engine codes and one IPA code.
         /// </summary>
-        public void AcaPhoneme(int lDurationMS, short sAcaPh, short sTargetPos1, short sTargetPos2, short sTargetPos3, short sTargetPos4, int lStartByteOffset, int lTextID)
+        public void AcaPhoneme(int lTextId, short sEnginePhoneme1, short sEnginePhoneme2, short sEnginePhoneme3, short sEnginePhoneme4, short sIPAPhoneme1, int lDuration, int lByteCount)
         {
             if (m_AcaPhonemeDelegate != null)
             {
-                m_AcaPhonemeDelegate(lDurationMS, sAcaPh, sTargetPos1, sTargetPos2, sTargetPos3, sTargetPos4, lStartByteOffset, lTextID);
+                m_AcaPhonemeDelegate(lTextId, sEnginePhoneme1, sEnginePhoneme2, sEnginePhoneme3, sEnginePhoneme4, sIPAPhoneme1, lDuration, lByteCount);
             }
         }
 
@@ -153,11 +153,11 @@ namespace DradeRex
         /// All twelve values are handed on in arrival order, so a handler must match this parameter
         /// order exactly.
         /// </summary>
-        public void MouthPosition(int lDurationMS, short sMouthHeight, short sMouthUpturn, short sMouthOpen, short sTeethUpperVisible, short sTeethLowerVisible, short sTonguePosn, short sLipTension, short sTeethWidth, short sMouthWidth, int lStartByteOffset, int lTextID)
+        public void MouthPosition(int lTextId, short sIPAPhoneme1, short sMouthPos1, short sMouthPos2, short sMouthPos3, short sMouthPos4, short sMouthPos5, short sMouthPos6, short sMouthPos7, short sMouthPos8, int lDuration, int lByteCount)
         {
             if (m_MouthPositionDelegate != null)
             {
-                m_MouthPositionDelegate(lDurationMS, sMouthHeight, sMouthUpturn, sMouthOpen, sTeethUpperVisible, sTeethLowerVisible, sTonguePosn, sLipTension, sTeethWidth, sMouthWidth, lStartByteOffset, lTextID);
+                m_MouthPositionDelegate(lTextId, sIPAPhoneme1, sMouthPos1, sMouthPos2, sMouthPos3, sMouthPos4, sMouthPos5, sMouthPos6, sMouthPos7, sMouthPos8, lDuration, lByteCount);
             }
         }
 
