@@ -4,7 +4,7 @@
 namespace Talsatec.BookReader
 {
     public delegate void SetTalsatecReadSettingsEventHandler();
-    public delegate void SetVoicSettingseRateEventHandler(int rate);
+    public delegate void SetVoiceSettingsRateEventHandler(int rate);
     public delegate void SetVoiceSettingsEventHandler(int rate, string voiceName, bool useTalsatecRead);
     public delegate void SetSecondaryLanguagesEventHandler(bool enabled);
 }

@@ -107,7 +107,7 @@ namespace Talsatec.BookReader
         /// dialog works with no subscribers.
         /// </summary>
         public event SetTalsatecReadSettingsEventHandler SetTalsatecReadSettings;
-        public event SetVoicSettingseRateEventHandler SetVoiceSettingsRate;
+        public event SetVoiceSettingsRateEventHandler SetVoiceSettingsRate;
         public event SetVoiceSettingsEventHandler SetVoiceSettings;
         public event SetSecondaryLanguagesEventHandler SetSecondaryLanguages;
 
