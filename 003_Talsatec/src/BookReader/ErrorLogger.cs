@@ -15,7 +15,7 @@ namespace Talsatec.BookReader
         /// </summary>
         public static void LogError(bool showMessage, Exception ex)
         {
-            Program.LogError(ex, 1000, EventLogEntryType.Error);
+            Program.LogError(ex, Program.EVENTID_UITHREADEXCEPTION, EventLogEntryType.Error);
             if (showMessage)
             {
                 MessageBox.Show(ex.Message);

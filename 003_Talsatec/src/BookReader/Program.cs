@@ -35,7 +35,7 @@ namespace Talsatec.BookReader
         // Event Log Source. This log can be in EventViewer.
 
         // ID for program exceptions.
-        const int EVENTID_UITHREADEXCEPTION    = 1000;
+        internal const int EVENTID_UITHREADEXCEPTION    = 1000;
 
         // ID for Unhandled exceptions.
         const int EVENTID_UNHANDLEDEXCEPTION   = 1001;
