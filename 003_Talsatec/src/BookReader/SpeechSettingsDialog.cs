@@ -46,7 +46,7 @@ namespace Talsatec.BookReader
         /// Evaluated once per instance when the field is initialised, so an ini file created or
         /// removed later is not noticed by this dialog.
         /// </summary>
-        private bool mhasTalsatecReadIni = System.IO.File.Exists(Ini.IniFile.ProgramIni.path);
+        private bool mHasTalsatecReadIni = System.IO.File.Exists(Ini.IniFile.ProgramIni.path);
 
         /// <summary>
         /// Every value of the LocaleID enum as an int; voices whose locale is not in this set are
@@ -116,7 +116,7 @@ namespace Talsatec.BookReader
             // InitializeComponent leaves the companion checkbox checked, so without the ini file
             // it must be forced off here and in the saved setting.
             InitializeComponent();
-            if (mhasTalsatecReadIni)
+            if (mHasTalsatecReadIni)
             {
                 chkUseTalsatecReadSettings.Enabled = true;
             }
@@ -513,11 +513,11 @@ namespace Talsatec.BookReader
                 {
 
                     string acaVoiceName = voice.Name;
-                    string acaLCID = voice.Language;
+                    string acaLanguage = voice.Language;
                     bool isSelectedVoice = false;
                     // The language text is converted by VoiceLanguageEntry; voices whose result is
-                    // 1 are not added.
-                    int acaLocaleID = (int)VoiceLanguageEntry.LocaleIDForLanguageString(acaLCID);
+                    // NotPermitted are not added.
+                    int acaLocaleID = (int)VoiceLanguageEntry.LocaleIDForLanguageString(acaLanguage);
 
                     // A voice counts as selected when the saved name equals it or starts with it,
                     // e.g. a saved "Alpha - French" selects "Alpha".
@@ -526,7 +526,7 @@ namespace Talsatec.BookReader
                         isSelectedVoice = true;
                     }
 
-                    if (acaLocaleID != 1)
+                    if (acaLocaleID != (int)LocaleID.NotPermitted)
                     {
                         addLanguage(acaVoiceName, acaLocaleID, isSelectedVoice);
                     }
@@ -741,7 +741,7 @@ namespace Talsatec.BookReader
 
             // Without the ini file the companion option is forced off and the custom controls stay
             // usable whatever the checkbox held.
-            if (!mhasTalsatecReadIni)
+            if (!mHasTalsatecReadIni)
             {
                 this.chkUseTalsatecReadSettings.Checked = false;
                 this.chkUseTalsatecReadSettings.Enabled = false;
@@ -859,7 +859,7 @@ namespace Talsatec.BookReader
             {
                 // When companion settings are used the rate belongs to them, so the track bar is
                 // left alone.
-                if (mhasTalsatecReadIni == true && this.chkUseTalsatecReadSettings.Checked == true)
+                if (mHasTalsatecReadIni == true && this.chkUseTalsatecReadSettings.Checked == true)
                 {
                     // Then we don't want to change the voice speed
                     return;
@@ -893,7 +893,7 @@ namespace Talsatec.BookReader
         {
             try
             {
-                if (mhasTalsatecReadIni == true && this.chkUseTalsatecReadSettings.Checked == true)
+                if (mHasTalsatecReadIni == true && this.chkUseTalsatecReadSettings.Checked == true)
                 {
                     // Then we don't want to change the voice speed
                     return;
@@ -1001,7 +1001,7 @@ namespace Talsatec.BookReader
             if (this.Visible)
             {
                 // Be sure that teh control states are updated. If the controls are incorrecly displayed, it can allow for incorrect values to be saved.
-                if (mhasTalsatecReadIni && chkUseTalsatecReadSettings.Checked)
+                if (mHasTalsatecReadIni && chkUseTalsatecReadSettings.Checked)
                 {
                     EnableCustomSpeechControls(false);
                 }
