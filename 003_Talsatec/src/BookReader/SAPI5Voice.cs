@@ -111,12 +111,12 @@ namespace Talsatec.BookReader
         /// <returns>The voice on success, null if failed.</returns>
         public static SAPI5Voice[] GetAllSAPIVoices()
         {
-            List<SAPI5Voice> mVoiceList = new List<SAPI5Voice>();
+            List<SAPI5Voice> voiceList = new List<SAPI5Voice>();
 
             SpVoice synth = null;
             ISpeechObjectTokens voices = null;
             ISpeechObjectToken voice = null;
-            SAPI5Voice sapiVoice = null; ;
+            SAPI5Voice sapiVoice = null;
 
             // A failure anywhere ends the loop. The voices built so far are returned, or an empty
             // array, never null.
@@ -144,7 +144,7 @@ namespace Talsatec.BookReader
                         sapiVoice = new SAPI5Voice(voice, i);
                     });
 
-                    mVoiceList.Add(sapiVoice);
+                    voiceList.Add(sapiVoice);
                 }
             }
             catch
@@ -153,7 +153,7 @@ namespace Talsatec.BookReader
             }
 
             //Return the final list
-            return mVoiceList.ToArray();
+            return voiceList.ToArray();
         }
 
         /// <summary>

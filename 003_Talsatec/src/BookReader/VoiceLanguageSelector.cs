@@ -57,7 +57,7 @@ namespace Talsatec.BookReader
         }
         private void LoadUI()
         {
-            pbFlag.Image = VoiceLanguageEntry.FlagImage(_entry.LCID); ;
+            pbFlag.Image = VoiceLanguageEntry.FlagImage(_entry.LCID);
             // DropDownList stops free typing, so the selection can only be one of the entry's
             // voice names or nothing.
             cbVoiceName.DropDownStyle = ComboBoxStyle.DropDownList;
@@ -69,40 +69,40 @@ namespace Talsatec.BookReader
             
             // The nine known LCIDs get a label from MainForm.mI18N. When the LCID is unknown or
             // the lookup gives an empty string, the entry's culture display name is shown instead.
-            string langCode = string.Empty;
+            string languageLabel = string.Empty;
             switch (_entry.LCID)
             {
                 case 2057://EnglishUK:
-                    langCode = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.EnglishUK"];
+                    languageLabel = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.EnglishUK"];
                     break;
                 case 1033://EnglishUS:
-                    langCode = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.EnglishUS"];
+                    languageLabel = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.EnglishUS"];
                     break;
                 case 1043://DutchNL:
-                    langCode = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.DutchNetherlands"];
+                    languageLabel = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.DutchNetherlands"];
                     break;
                 case 2067://DutchBL:
-                    langCode = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.DutchBelgium"];
+                    languageLabel = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.DutchBelgium"];
                     break;
                 case 1036://FrenchFR:
-                    langCode = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.FrenchFrance"];
+                    languageLabel = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.FrenchFrance"];
                     break;
                 case 2060://FrenchBL:
-                    langCode = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.FrenchBelgium"];
+                    languageLabel = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.FrenchBelgium"];
                     break;
                 case 1053://SwedishSV:
-                    langCode = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.SwedishSweden"];
+                    languageLabel = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.SwedishSweden"];
                     break;
                 case 2077://SwedishFI:
-                    langCode = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.SwedishFinland"];
+                    languageLabel = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.SwedishFinland"];
                     break;
                 case 1031://GermanDE:
-                    langCode = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.GermanGermany"];
+                    languageLabel = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.GermanGermany"];
                     break;
             }
-            if (!String.IsNullOrEmpty(langCode))
+            if (!String.IsNullOrEmpty(languageLabel))
             {
-                lblLanguageName.Text = langCode;
+                lblLanguageName.Text = languageLabel;
             }
             else 
             {
