@@ -108,15 +108,15 @@ namespace Talsatec.BookReader
         {
             switch (LCID)
             {
-                case 2057: return Properties.Resources.flag_en_gb;
-                case 1033: return Properties.Resources.flag_en_us;
-                case 1043: return Properties.Resources.flag_nl;
-                case 2067: return Properties.Resources.flag_nl_be;
-                case 1053: return Properties.Resources.flag_sv;
-                case 2077: return Properties.Resources.flag_sv;
-                case 1036: return Properties.Resources.flag_fr;
-                case 2060: return Properties.Resources.flag_fr;
-                case 1031: return Properties.Resources.flag_de;
+                case (int)LocaleID.English_UK: return Properties.Resources.flag_en_gb;
+                case (int)LocaleID.English_US: return Properties.Resources.flag_en_us;
+                case (int)LocaleID.Nederland_Dutch_NL: return Properties.Resources.flag_nl;
+                case (int)LocaleID.Belgie_Dutch_BE: return Properties.Resources.flag_nl_be;
+                case (int)LocaleID.Sweden_Swedish_SV: return Properties.Resources.flag_sv;
+                case (int)LocaleID.Finland_Swedish_FI: return Properties.Resources.flag_sv;
+                case (int)LocaleID.France_French_FR: return Properties.Resources.flag_fr;
+                case (int)LocaleID.Belgique_French_BE: return Properties.Resources.flag_fr;
+                case (int)LocaleID.Deutschland_German_DE: return Properties.Resources.flag_de;
                 default: return Properties.Resources.flag_en_gb;
             }
         }
@@ -133,31 +133,31 @@ namespace Talsatec.BookReader
             {
                 switch (voiceLanguageEntry.LCID)
                 { 
-                    case 2057://EnglishUK:
+                    case (int)LocaleID.English_UK:
                         voiceLanguageEntry.SelectedVoiceName = String.IsNullOrEmpty(Properties.Settings.Default.EnglishUKCurrentVoice) ? "NONE" : Properties.Settings.Default.EnglishUKCurrentVoice;
                         break;
-                    case 1033://EnglishUS:
+                    case (int)LocaleID.English_US:
                         voiceLanguageEntry.SelectedVoiceName = String.IsNullOrEmpty(Properties.Settings.Default.EnglishUSCurrentVoice) ? "NONE" : Properties.Settings.Default.EnglishUSCurrentVoice;
                         break;
-                    case 1043://DutchNL:
+                    case (int)LocaleID.Nederland_Dutch_NL:
                         voiceLanguageEntry.SelectedVoiceName = String.IsNullOrEmpty(Properties.Settings.Default.DutchNLCurrentVoice) ? "NONE" : Properties.Settings.Default.DutchNLCurrentVoice;
                         break;
-                    case 2067://DutchBL:
+                    case (int)LocaleID.Belgie_Dutch_BE:
                         voiceLanguageEntry.SelectedVoiceName = String.IsNullOrEmpty(Properties.Settings.Default.DutchBLCurrentVoice) ? "NONE" : Properties.Settings.Default.DutchBLCurrentVoice;
                         break;
-                    case 1036://FrenchFR:
+                    case (int)LocaleID.France_French_FR:
                         voiceLanguageEntry.SelectedVoiceName = String.IsNullOrEmpty(Properties.Settings.Default.FrenchFRCurrentVoice) ? "NONE" : Properties.Settings.Default.FrenchFRCurrentVoice;
                         break;
-                    case 2060://FrenchBL:
+                    case (int)LocaleID.Belgique_French_BE:
                         voiceLanguageEntry.SelectedVoiceName = String.IsNullOrEmpty(Properties.Settings.Default.FrenchBLCurrentVoice) ? "NONE" : Properties.Settings.Default.FrenchBLCurrentVoice;
                         break;
-                    case 1053://SwedishSV:
+                    case (int)LocaleID.Sweden_Swedish_SV:
                         voiceLanguageEntry.SelectedVoiceName = String.IsNullOrEmpty(Properties.Settings.Default.SwedishSVCurrentVoice) ? "NONE" : Properties.Settings.Default.SwedishSVCurrentVoice;
                         break;
-                    case 2077://SwedishFI:
+                    case (int)LocaleID.Finland_Swedish_FI:
                         voiceLanguageEntry.SelectedVoiceName = String.IsNullOrEmpty(Properties.Settings.Default.SwedishFICurrentVoice) ? "NONE" : Properties.Settings.Default.SwedishFICurrentVoice;
                         break;
-                    case 1031://GermanDE:
+                    case (int)LocaleID.Deutschland_German_DE:
                         voiceLanguageEntry.SelectedVoiceName = String.IsNullOrEmpty(Properties.Settings.Default.GermanDECurrentVoice) ? "NONE" : Properties.Settings.Default.GermanDECurrentVoice;
                         break;
                 }
@@ -172,31 +172,31 @@ namespace Talsatec.BookReader
         {
             switch (_LCID)
             {
-                case 2057://EnglishUK:
+                case (int)LocaleID.English_UK:
                     Properties.Settings.Default.EnglishUKCurrentVoice = voice;
                     break;
-                case 1033://EnglishUS:
+                case (int)LocaleID.English_US:
                     Properties.Settings.Default.EnglishUSCurrentVoice = voice;
                     break;
-                case 1043://DutchNL:
+                case (int)LocaleID.Nederland_Dutch_NL:
                     Properties.Settings.Default.DutchNLCurrentVoice = voice;
                     break;
-                case 2067://DutchBL:
+                case (int)LocaleID.Belgie_Dutch_BE:
                     Properties.Settings.Default.DutchBLCurrentVoice = voice;
                     break;
-                case 1036://FrenchFR:
+                case (int)LocaleID.France_French_FR:
                     Properties.Settings.Default.FrenchFRCurrentVoice = voice;
                     break;
-                case 2060://FrenchBL:
+                case (int)LocaleID.Belgique_French_BE:
                     Properties.Settings.Default.FrenchBLCurrentVoice = voice;
                     break;
-                case 1053://SwedishSV:
+                case (int)LocaleID.Sweden_Swedish_SV:
                     Properties.Settings.Default.SwedishSVCurrentVoice = voice;
                     break;
-                case 2077://SwedishFI:
+                case (int)LocaleID.Finland_Swedish_FI:
                     Properties.Settings.Default.SwedishFICurrentVoice = voice;
                     break;
-                case 1031://GermanDE:
+                case (int)LocaleID.Deutschland_German_DE:
                     Properties.Settings.Default.GermanDECurrentVoice = voice;
                     break;
             }

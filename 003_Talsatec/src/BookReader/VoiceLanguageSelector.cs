@@ -72,31 +72,31 @@ namespace Talsatec.BookReader
             string languageLabel = string.Empty;
             switch (_entry.LCID)
             {
-                case 2057://EnglishUK:
+                case (int)LocaleID.English_UK:
                     languageLabel = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.EnglishUK"];
                     break;
-                case 1033://EnglishUS:
+                case (int)LocaleID.English_US:
                     languageLabel = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.EnglishUS"];
                     break;
-                case 1043://DutchNL:
+                case (int)LocaleID.Nederland_Dutch_NL:
                     languageLabel = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.DutchNetherlands"];
                     break;
-                case 2067://DutchBL:
+                case (int)LocaleID.Belgie_Dutch_BE:
                     languageLabel = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.DutchBelgium"];
                     break;
-                case 1036://FrenchFR:
+                case (int)LocaleID.France_French_FR:
                     languageLabel = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.FrenchFrance"];
                     break;
-                case 2060://FrenchBL:
+                case (int)LocaleID.Belgique_French_BE:
                     languageLabel = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.FrenchBelgium"];
                     break;
-                case 1053://SwedishSV:
+                case (int)LocaleID.Sweden_Swedish_SV:
                     languageLabel = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.SwedishSweden"];
                     break;
-                case 2077://SwedishFI:
+                case (int)LocaleID.Finland_Swedish_FI:
                     languageLabel = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.SwedishFinland"];
                     break;
-                case 1031://GermanDE:
+                case (int)LocaleID.Deutschland_German_DE:
                     languageLabel = MainForm.mI18N["SpeechSettingsDialog.SecondaryLanguage.GermanGermany"];
                     break;
             }
