@@ -1,7 +1,6 @@
 using ACAPI20;
 using AxPDFXCviewAxLib;
 using CalvaFen;
-using CalvaFen;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using System;
@@ -390,7 +389,7 @@ namespace Talsatec.BookReader
 
             try
             {
-                mPdfView.RunJavaScript(js.ToString());
+                mPdfView.RunJavaScript(js);
             }
             catch { }
         }
@@ -409,7 +408,7 @@ namespace Talsatec.BookReader
 
             try
             {
-                mPdfView.RunJavaScript(js.ToString());
+                mPdfView.RunJavaScript(js);
                 mPdfView.SetDocumentProperty(this.mDocId, "Modified", "No");
             }
             catch { }
@@ -511,7 +510,7 @@ namespace Talsatec.BookReader
                 ";
                 mPdfView.RunJavaScript(js, out jsonResult);
 
-                var allItems = jsonResult.ToString().Split(new String[] { "}," }, StringSplitOptions.RemoveEmptyEntries);
+                var allItems = jsonResult.Split(new String[] { "}," }, StringSplitOptions.RemoveEmptyEntries);
                 foreach (String item in allItems)
                 {
                     string stringItem = item;

@@ -334,7 +334,7 @@ namespace Talsatec.BookReader
         /// </summary>
         private void SetZoomLevel(int newLevelPercentage)
         {
-            object param = (object)(newLevelPercentage);
+            object param = newLevelPercentage;
 
             object result;
 
@@ -1140,7 +1140,7 @@ namespace Talsatec.BookReader
             {
                 foreach (char c in path.ToCharArray())
                 {
-                    if ((int)c > (int)sbyte.MaxValue)
+                    if (c > sbyte.MaxValue)
                         return true;
                 }
             }
@@ -1162,7 +1162,7 @@ namespace Talsatec.BookReader
             {
                 foreach (char c in fileName.ToCharArray())
                 {
-                    if ((int)c <= (int)sbyte.MaxValue)
+                    if (c <= sbyte.MaxValue)
                         result.Append(c);
                 }
             }

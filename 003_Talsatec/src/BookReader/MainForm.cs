@@ -280,7 +280,7 @@ namespace Talsatec.BookReader
 				{
 					// Uses the LCID of mLanguageCode as already folded by DoI18N, so the viewer
 					// gets the base language's locale.
-					mPdfView.SetProperty("International.LocaleID", (object)Talsatec.Internationalisation.Language.FromLanguageCode(this.mLanguageCode).LCID, 0);
+					mPdfView.SetProperty("International.LocaleID", Talsatec.Internationalisation.Language.FromLanguageCode(this.mLanguageCode).LCID, 0);
 				}
 				catch (Exception ex)
 				{
@@ -683,8 +683,8 @@ namespace Talsatec.BookReader
 				this.mFileToLoad = path;
 				try
 				{
-					this.mPdfView.SetProperty("Documents.RestoreLastPageDisp", (object)1);
-					this.mPdfView.SetProperty("Documents.RestoreLastView", (object)1);
+					this.mPdfView.SetProperty("Documents.RestoreLastPageDisp", 1);
+					this.mPdfView.SetProperty("Documents.RestoreLastView", 1);
 				}
 				catch
 				{
@@ -840,10 +840,9 @@ namespace Talsatec.BookReader
 			{
 				return;
 			}
-			object value2 = value;
 			try
 			{
-				this.mPdfView.SetDocumentProperty(this.mDocId, "Pages.Current", value2, 0);
+				this.mPdfView.SetDocumentProperty(this.mDocId, "Pages.Current", value, 0);
 				this.mPdfView.Focus();
 			}
 			catch
@@ -896,11 +895,10 @@ namespace Talsatec.BookReader
 		/// </summary>
 		private int CurrentPageIndex()
 		{
-			string expression = "Pages.Current";
 			object obj = null;
 			try
 			{
-				this.mPdfView.GetDocumentProperty(this.mDocId, expression, out obj);
+				this.mPdfView.GetDocumentProperty(this.mDocId, "Pages.Current", out obj);
 				return (int)obj;
 			}
 			catch
