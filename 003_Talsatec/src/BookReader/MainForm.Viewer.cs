@@ -401,13 +401,13 @@ namespace Talsatec.BookReader
         private void ZoomToDefault()
         {
             SetZoomMode(MainForm.ZoomMode.FitPage);
-            mZoomMode = -1;
+            mZoomMode = (int)MainForm.ZoomMode.FitPage;
         }
 
         private void fitWidthToolStripMenuItem_Click(object sender, EventArgs e)
         {
             SetZoomMode(MainForm.ZoomMode.FitWidth);
-            mZoomMode = -2;
+            mZoomMode = (int)MainForm.ZoomMode.FitWidth;
         }
 
         /// <summary>
