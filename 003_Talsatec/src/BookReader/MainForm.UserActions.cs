@@ -1283,7 +1283,7 @@ namespace Talsatec.BookReader
         }
 
         /// <summary>
-        /// When the mToolEllipseBtb is clicked it will enable
+        /// When the mToolEllipseBtn is clicked it will enable
         /// the oval tool that will when active detect the mouse click down
         /// and drag and draw an ellipse with it.
         /// </summary>

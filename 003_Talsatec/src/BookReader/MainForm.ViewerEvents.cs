@@ -909,8 +909,7 @@ namespace Talsatec.BookReader
             int result = 0;
             try
             {
-                // When the viewer cannot even report a document count, the application exits, as
-                // the existing comment explains.
+                // When the viewer cannot even report a document count, the application exits.
                 mPdfView.GetDocumentsCount(out result);
             }
             catch (Exception ex)
