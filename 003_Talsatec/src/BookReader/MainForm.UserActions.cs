@@ -109,34 +109,34 @@ namespace Talsatec.BookReader
                 // The title follows the number of completed operations: none gives Building, one
                 // Converting, two Saving and three Opening. Any other count keeps the default,
                 // Building.
-                String Text = "Building";
+                String title = "Building";
                 switch (mFuncComplete)
                 {
                     case 0:
-                        Text = "Building";
+                        title = "Building";
                         break;
 
                     case 1:
-                        Text = "Converting";
+                        title = "Converting";
                         break;
 
                     case 2:
-                        Text = "Saving";
+                        title = "Saving";
                         break;
 
                     case 3:
-                        Text = "Opening";
+                        title = "Opening";
                         break;
                 }
                 // The title is passed across threads the same way as the progress value, so both
                 // updates reach the dialog in the order they were made.
                 if (frmProgress.InvokeRequired)
                 {
-                    frmProgress.Invoke(updateFormTitle, new object[] { Text });
+                    frmProgress.Invoke(updateFormTitle, new object[] { title });
                 }
                 else
                 {
-                    frmProgress.Text = Text;
+                    frmProgress.Text = title;
                 }
 
                 // After the fourth completion the sequence is finished. tmrLoad is started on the

@@ -355,11 +355,11 @@ namespace Talsatec.BookReader
         /// </summary>
         private int GetZoomLevel()
         {
-            object newLevelPercentage = null;
+            object args = null;
             object result;
             try
             {
-                mPdfView.DoVerb(String.Format(ZoomString, mDocId), "Get", newLevelPercentage, out result);
+                mPdfView.DoVerb(String.Format(ZoomString, mDocId), "Get", args, out result);
                 return (int)((double)result);
             }
             catch
@@ -763,10 +763,10 @@ namespace Talsatec.BookReader
 
             try
             {
-                object sb = null;
-                mPdfView.GetDocumentProperty(mDocId, "View.Panes[\"Bookmarks\"].Visible", out sb);
+                object visible = null;
+                mPdfView.GetDocumentProperty(mDocId, "View.Panes[\"Bookmarks\"].Visible", out visible);
 
-                if ((int)sb == 0)
+                if ((int)visible == 0)
                 {
                     mMenuViewBookmarks.Checked = false;
                 }
@@ -787,10 +787,10 @@ namespace Talsatec.BookReader
             try
             {
                 ToggleDocumentViewProperty("Documents[#" + mDocId + "].View.Panes", THUMBNAILS_PANEL);
-                object sb = null;
-                mPdfView.GetDocumentProperty(mDocId, "View.Panes[\"Thumbnails\"].Visible", out sb);
+                object visible = null;
+                mPdfView.GetDocumentProperty(mDocId, "View.Panes[\"Thumbnails\"].Visible", out visible);
 
-                if ((int)sb == 0)
+                if ((int)visible == 0)
                 {
                     mMenuViewThumbnails.Checked = false;
                 }

@@ -196,7 +196,7 @@ namespace Talsatec.BookReader
 
         private void DoI18N()
 		{
-			string text = Application.StartupPath + "\\TalsatecBook.Language.xml";
+			string languageFilePath = Application.StartupPath + "\\TalsatecBook.Language.xml";
 			try
 			{
 				// Hyphenated regional codes are folded to a base language; any unlisted hyphenated
@@ -235,9 +235,9 @@ namespace Talsatec.BookReader
 
 				// Without the language file the application exits, and the return keeps
 				// InternationaliseForm from running with no mI18N loaded.
-				if (File.Exists(text))
+				if (File.Exists(languageFilePath))
 				{
-					MainForm.mI18N = new I18N(File.OpenRead(text), mLanguageCode);
+					MainForm.mI18N = new I18N(File.OpenRead(languageFilePath), mLanguageCode);
 				}
 				else
 				{
@@ -303,27 +303,27 @@ namespace Talsatec.BookReader
 		{
 			try
 			{
-				string text = null;
+				string voiceName = null;
 				try
 				{
-					text = Ini.IniFile.ProgramIni.IniReadValue("Speech", "Voice1", "");
+					voiceName = Ini.IniFile.ProgramIni.IniReadValue("Speech", "Voice1", "");
 				}
 				catch
 				{
-					text = Settings.Default.SelectedVoiceName;
+					voiceName = Settings.Default.SelectedVoiceName;
 				}
-				int num = 0;
+				int rate = 0;
 				try
 				{
-					num = int.Parse(Ini.IniFile.ProgramIni.IniReadValue("Speech", "SpeechSpeed1", "-1000"));
+					rate = int.Parse(Ini.IniFile.ProgramIni.IniReadValue("Speech", "SpeechSpeed1", "-1000"));
 				}
 				catch
 				{
-					num = Settings.Default.SelectedVoiceRate;
+					rate = Settings.Default.SelectedVoiceRate;
 				}
 				this.SetVolume();
-				this.mLastRate = num;
-				this.SetVoiceSettings(text, num, true);
+				this.mLastRate = rate;
+				this.SetVoiceSettings(voiceName, rate, true);
 			}
 			catch (Exception ex)
 			{
@@ -368,24 +368,24 @@ namespace Talsatec.BookReader
 			{
 				this.trbVolume.Enabled = false;
 				this.mLastVoice = Ini.IniFile.ProgramIni.IniReadValue("Speech", "Voice1", "");
-				int num;
+				int rate;
 				try
 				{
-					num = int.Parse(Ini.IniFile.ProgramIni.IniReadValue("Speech", "SpeechSpeed1", "-1000"));
+					rate = int.Parse(Ini.IniFile.ProgramIni.IniReadValue("Speech", "SpeechSpeed1", "-1000"));
 				}
 				catch
 				{
-					num = Settings.Default.SelectedVoiceRate;
+					rate = Settings.Default.SelectedVoiceRate;
 				}
-				this.mLastRate = num;
-				int num2;
+				this.mLastRate = rate;
+				int volume;
 				try
 				{
-					num2 = int.Parse(Ini.IniFile.ProgramIni.IniReadValue("Speech", "SpeechVolume1", "60"));
+					volume = int.Parse(Ini.IniFile.ProgramIni.IniReadValue("Speech", "SpeechVolume1", "60"));
 				}
 				catch
 				{
-					num2 = Settings.Default.Volume;
+					volume = Settings.Default.Volume;
 				}
 				this.mVoice.Volume = this.trbVolume.Value;
 				return;
@@ -493,10 +493,10 @@ namespace Talsatec.BookReader
 			}
 			// Stays -1 when the page index cannot be read; the checks below treat -1 as no known
 			// page.
-			int num2 = -1;
+			int pageIndex = -1;
 			try
 			{
-				num2 = this.CurrentPageIndex();
+				pageIndex = this.CurrentPageIndex();
 				this.CheckForInitialText();
 			}
 			catch (Exception ex)
@@ -536,11 +536,11 @@ namespace Talsatec.BookReader
 					{
 						this.mPageLbl.Enabled = this.mHasFile;
 						this.mGoToPageTxt.Enabled = this.mHasFile;
-						// Example: with 10 pages on page 3 (num2 = 2), Next is enabled because 2 <
+						// Example: with 10 pages on page 3 (pageIndex = 2), Next is enabled because 2 <
 						// 9, and Previous because 2 > 0.
-						this.mNextPageBtn.Enabled = (this.mHasFile && num2 < this.mPageCount - 1);
+						this.mNextPageBtn.Enabled = (this.mHasFile && pageIndex < this.mPageCount - 1);
 						this.mMenuDocumentNextpage.Enabled = this.mNextPageBtn.Enabled;
-						this.mPreviousPageBtn.Enabled = (this.mHasFile && num2 > 0);
+						this.mPreviousPageBtn.Enabled = (this.mHasFile && pageIndex > 0);
 						this.mMenuDocumentPreviouspage.Enabled = this.mPreviousPageBtn.Enabled;
 					}
 				}
@@ -552,7 +552,7 @@ namespace Talsatec.BookReader
 					this.mMenuSpeakStop.Enabled = true;
 					this.mPageLbl.Enabled = true;
 					this.mGoToPageTxt.Enabled = true;
-					if (num2 == 0)
+					if (pageIndex == 0)
 					{
 						this.mPreviousPageBtn.Enabled = false;
 						this.mMenuDocumentPreviouspage.Enabled = false;
@@ -562,7 +562,7 @@ namespace Talsatec.BookReader
 						this.mPreviousPageBtn.Enabled = true;
 						this.mMenuDocumentPreviouspage.Enabled = true;
 					}
-					if (num2 == this.mPageCount - 1)
+					if (pageIndex == this.mPageCount - 1)
 					{
 						this.mNextPageBtn.Enabled = false;
 						this.mMenuDocumentNextpage.Enabled = false;
@@ -626,7 +626,7 @@ namespace Talsatec.BookReader
 				this.mPageLbl.Visible = false;
 				return;
 			}
-			if (num2 == -1)
+			if (pageIndex == -1)
             {
 				this.mPageLbl.Visible = false;
 				this.mNextPageBtn.Enabled = false;
@@ -642,7 +642,7 @@ namespace Talsatec.BookReader
 					this.mPageLbl.Visible = true;
 					this.mPageLbl.Text = MainForm.mI18N["MainForm.lblPage"];
 					this.lblPageCount.Text = "/ " + this.mPageCount.ToString();
-					this.mGoToPageTxt.Text = (num2 + 1).ToString();
+					this.mGoToPageTxt.Text = (pageIndex + 1).ToString();
 				}
 			}
 			this.mMenuViewBookmarks.Enabled = this.mHasFile;
@@ -835,14 +835,14 @@ namespace Talsatec.BookReader
 		{
 			// Direction is +1 or -1, and targets outside 0 to mPageCount - 1 are ignored. When the
 			// current page is unknown (-1), direction +1 gives target 0, the first page.
-			int value = this.CurrentPageIndex() + direction;
-			if (value < 0 || value > this.mPageCount - 1)
+			int targetPage = this.CurrentPageIndex() + direction;
+			if (targetPage < 0 || targetPage > this.mPageCount - 1)
 			{
 				return;
 			}
 			try
 			{
-				this.mPdfView.SetDocumentProperty(this.mDocId, "Pages.Current", value, 0);
+				this.mPdfView.SetDocumentProperty(this.mDocId, "Pages.Current", targetPage, 0);
 				this.mPdfView.Focus();
 			}
 			catch
@@ -909,13 +909,13 @@ namespace Talsatec.BookReader
 
 		/// <summary>
 		/// Speaks one sentence per call; the next call comes from the end-of-stream timer.
-		/// mState.ReadingStart picks the sentence. flag means stop: when set, nothing more is
+		/// mState.ReadingStart picks the sentence. When stopReading is set, nothing more is
 		/// spoken and the state is reset at the end.
 		/// </summary>
 		private void HighlightAndSpeak()
 		{
-			bool flag = false;
-			MainForm.Sentence[] array = this.SplitIntoSentences();
+			bool stopReading = false;
+			MainForm.Sentence[] sentences = this.SplitIntoSentences();
 			if (!this.mHavePermission)
             {
 				return;
@@ -923,7 +923,7 @@ namespace Talsatec.BookReader
 			// A null sentence array means the page has nothing to read. Before the last page, it
 			// moves on and recurses, so empty pages are skipped in a row. On the last page,
 			// reading stops.
-			if (array == null)
+			if (sentences == null)
 			{
 				object obj = null;
 				try
@@ -947,25 +947,25 @@ namespace Talsatec.BookReader
 				}
 				else
 				{
-					flag = true;
+					stopReading = true;
 				}
 			}
 			try
 			{
-				// If the array is still null, reading Length throws and the method returns without
+				// If sentences is still null, reading Length throws and the method returns without
 				// speaking.
-				this.mSentenceCount = array.Length;
+				this.mSentenceCount = sentences.Length;
 			}
 			catch
 			{
 				return;
 			}
-			int num = -1;
-			if (!flag)
+			int textOffset = -1;
+			if (!stopReading)
 			{
 				if (this.mState.ReadingStart == MainForm.ReadFrom.Unintialised)
 				{
-					flag = true;
+					stopReading = true;
 				}
 				else if (this.mState.ReadingStart == MainForm.ReadFrom.SelectionMade)
 				{
@@ -974,20 +974,20 @@ namespace Talsatec.BookReader
 					// sentence 1 is skipped, and sentence 2 ends at 25 > 12, so it is chosen. An
 					// offset past all sentences falls back to sentence 0.
 					this.mSentenceIndex = -1;
-					num = 0;
+					textOffset = 0;
 					try
 					{
-						for (int i = 0; i < array.Length; i++)
+						for (int i = 0; i < sentences.Length; i++)
 						{
-							int length = array[i].Length;
+							int length = sentences[i].Length;
 							if (length != 0)
 							{
-								if (num + length > this.mState.StartReadingAt)
+								if (textOffset + length > this.mState.StartReadingAt)
 								{
 									this.mSentenceIndex = i;
 									break;
 								}
-								num += length;
+								textOffset += length;
 							}
 						}
 					}
@@ -998,40 +998,40 @@ namespace Talsatec.BookReader
 					if (this.mSentenceIndex == -1)
 					{
 						this.mSentenceIndex = 0;
-						num = 0;
+						textOffset = 0;
 					}
 				}
 				else if (this.mState.ReadingStart == MainForm.ReadFrom.NoSelectionMade)
 				{
 					this.mSentenceIndex = 0;
-					num = 0;
+					textOffset = 0;
 				}
 				else if (this.mState.ReadingStart == MainForm.ReadFrom.ContinueReading)
 				{
 					try
 					{
 						// Advances one sentence. Past the last one, it moves to the next page and
-						// recurses from that page's first sentence; on the last page it sets flag,
+						// recurses from that page's first sentence; on the last page it sets stopReading,
 						// ending the reading.
 						this.mSentenceIndex++;
-						if (this.mSentenceIndex > array.Length - 1)
+						if (this.mSentenceIndex > sentences.Length - 1)
 						{
-							int num2 = this.CurrentPageIndex();
-							if (num2 < this.mPageCount - 1 && num2 != -1)
+							int pageIndex = this.CurrentPageIndex();
+							if (pageIndex < this.mPageCount - 1 && pageIndex != -1)
 							{
 								this.GotoNeighbourPage(1);
 								this.mState.ReadingStart = MainForm.ReadFrom.NoSelectionMade;
 								this.HighlightAndSpeak();
 								return;
 							}
-							flag = true;
+							stopReading = true;
 						}
-						num = 0;
-						for (int j = 0; j < array.Length; j++)
+						textOffset = 0;
+						for (int j = 0; j < sentences.Length; j++)
 						{
-							if (array[j].Length > 0)
+							if (sentences[j].Length > 0)
 							{
-								num += array[j].Length;
+								textOffset += sentences[j].Length;
 							}
 						}
 					}
@@ -1040,34 +1040,34 @@ namespace Talsatec.BookReader
 					}
 				}
 			}
-			if (!flag)
+			if (!stopReading)
 			{
 				// Holds offset, length and 1, the arguments for both the Highlight and the Get
-				// verbs. An index out of range sets flag.
-				object[] array2 = new object[3];
+				// verbs. An index out of range sets stopReading.
+				object[] spanArgs = new object[3];
 				try
 				{
-					array2[0] = array[this.mSentenceIndex].Offset;
-					array2[1] = array[this.mSentenceIndex].Length;
+					spanArgs[0] = sentences[this.mSentenceIndex].Offset;
+					spanArgs[1] = sentences[this.mSentenceIndex].Length;
 				}
 				catch
 				{
-					flag = true;
+					stopReading = true;
 				}
-				array2[2] = 1;
-				object Args = null;
+				spanArgs[2] = 1;
+				object verbResult = null;
 				try
 				{
 					// The previous tracker highlight is removed first, so only the sentence being
 					// spoken is highlighted.
 					this.RemoveAllSpeakingHighlights();
 					Color color = Talsatec.BookReader.Properties.Settings.Default.BackgroundHighlightColour;
-					string arg = String.Format("#{0}", color.R.ToString("X2") + color.G.ToString("X2") + color.B.ToString("X2"));
-					TrackerHighlightAnnotation trackerHighlightAnnotation = new TrackerHighlightAnnotation(this.CurrentPageIndex().ToString(), color, (int)array2[0], (int)array2[1]);
+					string hexColour = String.Format("#{0}", color.R.ToString("X2") + color.G.ToString("X2") + color.B.ToString("X2"));
+					TrackerHighlightAnnotation trackerHighlightAnnotation = new TrackerHighlightAnnotation(this.CurrentPageIndex().ToString(), color, (int)spanArgs[0], (int)spanArgs[1]);
 					this.highlightAnnotations.Add(trackerHighlightAnnotation);
 					try
 					{
-						this.mPdfView.DoVerb("Documents[#" + this.mDocId.ToString() + "].Pages[" + this.CurrentPageIndex().ToString() + "].Text", "Highlight", trackerHighlightAnnotation.PDFObjectArray(), out Args);
+						this.mPdfView.DoVerb("Documents[#" + this.mDocId.ToString() + "].Pages[" + this.CurrentPageIndex().ToString() + "].Text", "Highlight", trackerHighlightAnnotation.PDFObjectArray(), out verbResult);
 						mPdfView.Refresh();
 					}
 					catch
@@ -1076,36 +1076,36 @@ namespace Talsatec.BookReader
 				}
 				catch (Exception ex)
 				{
-					string text2 = string.Empty;
-					this.mPdfView.GetTextFromResult(-2112674026, out text2);
-					flag = true;
+					string errorText = string.Empty;
+					this.mPdfView.GetTextFromResult(-2112674026, out errorText);
+					stopReading = true;
 					ErrorLogger.LogError(false, ex);
 				}
-				Args = null;
+				verbResult = null;
 				try
 				{
 					// Get with the same offset and length returns the sentence text, which is
 					// spoken asynchronously. ContinueReading makes the next call advance by one
 					// sentence.
-					this.mPdfView.DoVerb("Documents[#" + this.mDocId.ToString() + "].Pages[" + this.CurrentPageIndex().ToString() + "].Text", "Get", array2, out Args);
+					this.mPdfView.DoVerb("Documents[#" + this.mDocId.ToString() + "].Pages[" + this.CurrentPageIndex().ToString() + "].Text", "Get", spanArgs, out verbResult);
 					Application.DoEvents();
-					this.SpeakThis((string)Args);
+					this.SpeakThis((string)verbResult);
 					this.mState.ReadingStart = MainForm.ReadFrom.ContinueReading;
 				}
 				catch (Exception ex)
 				{
-					flag = true;
+					stopReading = true;
 					// On failure the page selection is cleared with a zero offset and length, and
 					// reading stops.
-					array2[0] = 0;
-					array2[1] = 0;
-					array2[2] = 1;
-					this.mPdfView.DoVerb("Documents[#" + this.mDocId.ToString() + "].Pages[" + this.CurrentPageIndex().ToString() + "].Text", "Select", array2, out Args);
+					spanArgs[0] = 0;
+					spanArgs[1] = 0;
+					spanArgs[2] = 1;
+					this.mPdfView.DoVerb("Documents[#" + this.mDocId.ToString() + "].Pages[" + this.CurrentPageIndex().ToString() + "].Text", "Select", spanArgs, out verbResult);
 					ErrorLogger.LogError(false, ex);
 				}
 				Application.DoEvents();
 			}
-			if (flag)
+			if (stopReading)
 			{
 				// After a stop, the next Play starts from the page's first sentence.
 				this.mState.ReadingStart = MainForm.ReadFrom.NoSelectionMade;
@@ -1163,16 +1163,16 @@ namespace Talsatec.BookReader
 				// rate as SAPI paces it, a third as fast at -10 and three times as fast at 10.
 				// Rate -10 gives 30, rate 3 gives 160, rate 10 gives 300, and rate 0 keeps 100.
 				this.mAcaSpeakEngine.Volume = this.trbVolume.Value * 100;
-				int num = 100;
+				int speed = 100;
 				if (this.mVoice.Rate < 0)
 				{
-					num = 100 - Math.Abs(this.mVoice.Rate) * 7;
+					speed = 100 - Math.Abs(this.mVoice.Rate) * 7;
 				}
 				else if (this.mVoice.Rate > 0)
 				{
-					num = 100 + this.mVoice.Rate * 20;
+					speed = 100 + this.mVoice.Rate * 20;
 				}
-				this.mAcaSpeakEngine.Speed = num;
+				this.mAcaSpeakEngine.Speed = speed;
 				this.mAcaSpeakEngine.Speak(textToSpeak);
 			}
 		}
@@ -1286,14 +1286,14 @@ namespace Talsatec.BookReader
 			this.mState.ReadingStart = MainForm.ReadFrom.SelectionMade;
 			this.StopSpeaking();
 			// Offset 0 and length 0 clear the page's text selection.
-			object[] array = new object[3];
-			array[0] = 0;
-			array[1] = 0;
-			array[2] = 1;
+			object[] selectArgs = new object[3];
+			selectArgs[0] = 0;
+			selectArgs[1] = 0;
+			selectArgs[2] = 1;
 			try
 			{
 				object obj;
-				this.mPdfView.DoVerb("Documents[#" + this.mDocId.ToString() + "].Pages[" + this.CurrentPageIndex().ToString() + "].Text", "Select", array, out obj);
+				this.mPdfView.DoVerb("Documents[#" + this.mDocId.ToString() + "].Pages[" + this.CurrentPageIndex().ToString() + "].Text", "Select", selectArgs, out obj);
 			}
 			catch
 			{
