@@ -333,16 +333,16 @@ namespace Talsatec.BookReader
         /// <summary>
         /// Check if the current document grants the given operation. 
         /// </summary>
-        /// <param name="OperationsGranted">Operation we are trying to check.</param>
+        /// <param name="operation">Operation we are trying to check.</param>
         /// <returns>True if the operation is ganrted or false otherwise (boolean)</returns>
-        private bool CheckOperationPermission(int OperationsGranted)
+        private bool CheckOperationPermission(int operation)
         {
             try
             {
                 Object lRetVal = null;
                 // The viewer verb gets the operation flags in both argument slots. The result
                 // counts as granted only when it is exactly 1.
-                object[] lOpGrantedParams = { OperationsGranted, OperationsGranted };
+                object[] lOpGrantedParams = { operation, operation };
                 mPdfView.DoDocumentVerb(mDocId, null, "IsOperationGranted", lOpGrantedParams, out lRetVal, 0);
                 return (int)lRetVal == 1;
             }
