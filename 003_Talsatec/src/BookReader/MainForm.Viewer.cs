@@ -334,7 +334,7 @@ namespace Talsatec.BookReader
         /// </summary>
         private void SetZoomLevel(int newLevelPercentage)
         {
-            object param = (object)(newLevelPercentage);
+            object param = newLevelPercentage;
 
             object result;
 
@@ -355,11 +355,11 @@ namespace Talsatec.BookReader
         /// </summary>
         private int GetZoomLevel()
         {
-            object newLevelPercentage = null;
+            object args = null;
             object result;
             try
             {
-                mPdfView.DoVerb(String.Format(ZoomString, mDocId), "Get", newLevelPercentage, out result);
+                mPdfView.DoVerb(String.Format(ZoomString, mDocId), "Get", args, out result);
                 return (int)((double)result);
             }
             catch
@@ -401,13 +401,13 @@ namespace Talsatec.BookReader
         private void ZoomToDefault()
         {
             SetZoomMode(MainForm.ZoomMode.FitPage);
-            mZoomMode = -1;
+            mZoomMode = (int)MainForm.ZoomMode.FitPage;
         }
 
         private void fitWidthToolStripMenuItem_Click(object sender, EventArgs e)
         {
             SetZoomMode(MainForm.ZoomMode.FitWidth);
-            mZoomMode = -2;
+            mZoomMode = (int)MainForm.ZoomMode.FitWidth;
         }
 
         /// <summary>
@@ -763,10 +763,10 @@ namespace Talsatec.BookReader
 
             try
             {
-                object sb = null;
-                mPdfView.GetDocumentProperty(mDocId, "View.Panes[\"Bookmarks\"].Visible", out sb);
+                object visible = null;
+                mPdfView.GetDocumentProperty(mDocId, "View.Panes[\"Bookmarks\"].Visible", out visible);
 
-                if ((int)sb == 0)
+                if ((int)visible == 0)
                 {
                     mMenuViewBookmarks.Checked = false;
                 }
@@ -787,10 +787,10 @@ namespace Talsatec.BookReader
             try
             {
                 ToggleDocumentViewProperty("Documents[#" + mDocId + "].View.Panes", THUMBNAILS_PANEL);
-                object sb = null;
-                mPdfView.GetDocumentProperty(mDocId, "View.Panes[\"Thumbnails\"].Visible", out sb);
+                object visible = null;
+                mPdfView.GetDocumentProperty(mDocId, "View.Panes[\"Thumbnails\"].Visible", out visible);
 
-                if ((int)sb == 0)
+                if ((int)visible == 0)
                 {
                     mMenuViewThumbnails.Checked = false;
                 }
@@ -1140,7 +1140,7 @@ namespace Talsatec.BookReader
             {
                 foreach (char c in path.ToCharArray())
                 {
-                    if ((int)c > (int)sbyte.MaxValue)
+                    if (c > sbyte.MaxValue)
                         return true;
                 }
             }
@@ -1162,7 +1162,7 @@ namespace Talsatec.BookReader
             {
                 foreach (char c in fileName.ToCharArray())
                 {
-                    if ((int)c <= (int)sbyte.MaxValue)
+                    if (c <= sbyte.MaxValue)
                         result.Append(c);
                 }
             }

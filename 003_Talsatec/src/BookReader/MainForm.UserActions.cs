@@ -109,34 +109,34 @@ namespace Talsatec.BookReader
                 // The title follows the number of completed operations: none gives Building, one
                 // Converting, two Saving and three Opening. Any other count keeps the default,
                 // Building.
-                String Text = "Building";
+                String title = "Building";
                 switch (mFuncComplete)
                 {
                     case 0:
-                        Text = "Building";
+                        title = "Building";
                         break;
 
                     case 1:
-                        Text = "Converting";
+                        title = "Converting";
                         break;
 
                     case 2:
-                        Text = "Saving";
+                        title = "Saving";
                         break;
 
                     case 3:
-                        Text = "Opening";
+                        title = "Opening";
                         break;
                 }
                 // The title is passed across threads the same way as the progress value, so both
                 // updates reach the dialog in the order they were made.
                 if (frmProgress.InvokeRequired)
                 {
-                    frmProgress.Invoke(updateFormTitle, new object[] { Text });
+                    frmProgress.Invoke(updateFormTitle, new object[] { title });
                 }
                 else
                 {
-                    frmProgress.Text = Text;
+                    frmProgress.Text = title;
                 }
 
                 // After the fourth completion the sequence is finished. tmrLoad is started on the
@@ -333,16 +333,16 @@ namespace Talsatec.BookReader
         /// <summary>
         /// Check if the current document grants the given operation. 
         /// </summary>
-        /// <param name="OperationsGranted">Operation we are trying to check.</param>
+        /// <param name="operation">Operation we are trying to check.</param>
         /// <returns>True if the operation is ganrted or false otherwise (boolean)</returns>
-        private bool CheckOperationPermission(int OperationsGranted)
+        private bool CheckOperationPermission(int operation)
         {
             try
             {
                 Object lRetVal = null;
                 // The viewer verb gets the operation flags in both argument slots. The result
                 // counts as granted only when it is exactly 1.
-                object[] lOpGrantedParams = { OperationsGranted, OperationsGranted };
+                object[] lOpGrantedParams = { operation, operation };
                 mPdfView.DoDocumentVerb(mDocId, null, "IsOperationGranted", lOpGrantedParams, out lRetVal, 0);
                 return (int)lRetVal == 1;
             }
@@ -1283,7 +1283,7 @@ namespace Talsatec.BookReader
         }
 
         /// <summary>
-        /// When the mToolEllipseBtb is clicked it will enable
+        /// When the mToolEllipseBtn is clicked it will enable
         /// the oval tool that will when active detect the mouse click down
         /// and drag and draw an ellipse with it.
         /// </summary>
