@@ -937,9 +937,9 @@ namespace Talsatec.BookReader
             this.Name = "MainForm";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Talsatec BookReader";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmPDFExchange_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing);
             this.Load += new System.EventHandler(this.MainForm_Load);
-            this.Resize += new System.EventHandler(this.frmPDFExchange_Resize);
+            this.Resize += new System.EventHandler(this.MainForm_Resize);
             this.mMenu.ResumeLayout(false);
             this.mMenu.PerformLayout();
             this.pnlBottom.ResumeLayout(false);

@@ -903,7 +903,7 @@ namespace Talsatec.BookReader
         /// closed. Protected documents are closed with a flag of 2. Application.Exit runs whether
         /// or not a step throws.
         /// </summary>
-        private void frmPDFExchange_FormClosing(object sender, FormClosingEventArgs e)
+        private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Mono raises FormClosing again from the Application.Exit below; the work runs once.
             if (mClosing)

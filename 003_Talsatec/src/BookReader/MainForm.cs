@@ -796,7 +796,7 @@ namespace Talsatec.BookReader
 			}
 		}
 
-		private void frmPDFExchange_Resize(object sender, EventArgs e)
+		private void MainForm_Resize(object sender, EventArgs e)
 		{
 			this.ResizeUI();
 		}
